@@ -5,8 +5,6 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using SOLTATOR.libSusieControl;
-using SOLTATOR.libSusieControl.GraphicFilters;
 
 namespace FilerStudio
 {

@@ -449,5 +449,10 @@ namespace SOLTATOR.CommonClass{
 		PC,
 		URL,
 		Other,
+		FolderType,
+		ArchiveType,
+		RootFolderType,
+		NetworkType,
+		LOCALDISK,
 	}
 }
