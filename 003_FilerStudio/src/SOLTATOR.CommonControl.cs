@@ -238,13 +238,11 @@ namespace SOLTATOR.CommonControl{
 		}
 
 		/// <summary>
-		/// 監視スレッドから呼ばれるので、UIスレッドに移してから読み直す
+		/// 監視スレッドから呼ばれるので、UIスレッドに移してから読み直す（ハンドルの無い表示前のリストはそのまま）
 		/// </summary>
 		private void FileSystemWatcherChanged(object source,FileSystemEventArgs e){
-			if(this.InvokeRequired){
+			if(this.IsHandleCreated){
 				this.BeginInvoke(new MethodInvoker(SetListView));
-			}else{
-				SetListView();
 			}
 		}
 
