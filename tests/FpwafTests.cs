@@ -49,6 +49,80 @@ namespace Tests
             Assert.Equal(3, FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(sub, null)[0].FileSize);
         }
 
+        string MakeZip()
+        {
+            string zip = Path.Combine(dir, "t.zip");
+            using (ZipArchive za = ZipFile.Open(zip, ZipArchiveMode.Create))
+            {
+                // No folder entry for "d/": the folder is only implied by the file paths.
+                foreach (string name in new[] { "a.jpg", "d/b.jpg", "d/e/c.txt" })
+                    using (StreamWriter w = new StreamWriter(za.CreateEntry(name).Open())) w.Write("data of " + name);
+            }
+            return zip;
+        }
+
+        // A zip typed in the path box: its thumbnails (Form1.GetImageFileFromFPAWAF, ArchiveType),
+        // its top-level list, and an entry's bytes as the text editor reads them.
+        [Fact]
+        public void ZipListsEntriesAndReadsAnEntry()
+        {
+            FilePathWithArchiveFunction zip = FilePathControl.GetFilePathWithArchiveFunctionFromPath(MakeZip());
+            Assert.Equal(TTFACCFileType.ArchiveType, zip.TTFACCFileType);
+
+            // Every file entry, folders left out.
+            FilePathWithArchiveFunctions images = FilePathControl.GetFWAFFsFromFWAFFWithFolderArchive(zip, null, false);
+            images.Sort(new ImageControl.FilePathWithArchiveFunctionSort());
+            Assert.Equal(3, images.Count);
+            Assert.Equal("a.jpg", images[0].Path);
+            Assert.Equal("d/b.jpg", images[1].Path);
+            Assert.Equal("d/e/c.txt", images[2].Path);
+            Assert.Equal(zip.Path, images[1].LibraryPath);
+            Assert.Equal(Encoding.UTF8.GetBytes("data of d/b.jpg"), FilePathControl.GetByteFromFilePathWithArchiveFunction(images[1], null));
+
+            FilePathWithArchiveFunctions top = FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(zip, null);
+            Assert.Equal(2, top.Count);
+            FilePathWithArchiveFunction d = Find(top, "d");
+            Assert.Equal("d/", d.Path);
+            Assert.Equal(TTFACCFileType.FolderType, d.TTFACCFileType);
+            Assert.Equal(13, Find(top, "a.jpg").FileSize);
+            Assert.Null(FilePathControl.GetByteFromFilePathWithArchiveFunction(d, null));
+        }
+
+        // Form1.Execute on an image inside an archive: its folder through GetDirectoryName, that
+        // folder's list, holding the image under the same Path.
+        [Fact]
+        public void ImageInsideArchiveOpensWithItsFolder()
+        {
+            FilePathWithArchiveFunction zip = FilePathControl.GetFilePathWithArchiveFunctionFromPath(MakeZip());
+            FilePathWithArchiveFunction d = Find(FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(zip, null), "d");
+            FilePathWithArchiveFunction fPWAF = Find(FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(d, null), "b.jpg");
+
+            FilePathWithArchiveFunction tmpFPWAF = fPWAF.Clone() as FilePathWithArchiveFunction;
+            tmpFPWAF.Path = FilePathControl.GetDirectoryName(fPWAF.Path);
+            Assert.Equal("d/", tmpFPWAF.Path);
+            FilePathWithArchiveFunctions fPWAFs = FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(tmpFPWAF, null);
+            Assert.Equal(2, fPWAFs.Count);
+            Assert.Equal("d/e/", Find(fPWAFs, "e").Path);
+            Assert.Equal(fPWAF.Path, Find(fPWAFs, "b.jpg").Path);
+
+            Assert.Equal("d/", FilePathControl.GetDirectoryName("d/e/"));
+            Assert.Equal("", FilePathControl.GetDirectoryName("d/"));
+            Assert.Equal("", FilePathControl.GetDirectoryName("a.jpg"));
+        }
+
+        // Paste of entries copied from inside an archive (Form1 toolStripMenuItem8_Click).
+        [Fact]
+        public void PasteFromArchiveExtractsFilesAndFolders()
+        {
+            FilePathWithArchiveFunction zip = FilePathControl.GetFilePathWithArchiveFunctionFromPath(MakeZip());
+            string to = Path.Combine(dir, "to");
+            Directory.CreateDirectory(to);
+            FilePathControl.FileCopyFromfPWAF(to, FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(zip, null), null, IntPtr.Zero);
+            Assert.Equal("data of a.jpg", File.ReadAllText(Path.Combine(to, "a.jpg")));
+            Assert.Equal("data of d/e/c.txt", File.ReadAllText(Path.Combine(to, "d", "e", "c.txt")));
+            Assert.True(File.Exists(Path.Combine(to, "d", "b.jpg")));
+        }
+
         // Form1's お気に入りの削除 removes from the favourites inside its own foreach over them.
         [Fact]
         public void RemovingInsideForeachRemovesTheSelectedEntry()
