@@ -1436,7 +1436,7 @@ namespace FilerStudio
             splitContainer2.Panel1.Tag = tagTabPage;
             // The up-button icon is loaded from the application folder. A missing file makes
             // Bitmap throw and no tab is added.
-            Image tmpimage = new Bitmap(Application.StartupPath + "\\" + "PlainFolder3.ico");
+            Image tmpimage = new Bitmap(Path.Combine(Application.StartupPath, "PlainFolder3.ico"));
 
             upper2.Image =tmpimage;
 
@@ -2609,7 +2609,7 @@ namespace FilerStudio
                 }
                 // "\\server" with no further separator is a server, one level below the network
                 // root.
-                if (path.Substring(0, 2) == @"\\" && path.IndexOf('\\', 2) == -1)
+                if (path.StartsWith(@"\\") && path.IndexOf('\\', 2) == -1)
                 {
                     fPWAF.Path = "マイ ネットワーク";
                     fPWAF.TTFACCFileType = TTFACCFileType.RootFolderType;
@@ -2620,19 +2620,19 @@ namespace FilerStudio
                     return fPWAF;
                 }
                 // Only roots like "C:\" end with a separator here, and their parent is the root.
-                if (path[path.Length - 1] == '\\')
+                if (path[path.Length - 1] == Path.DirectorySeparatorChar)
                 {
                     fPWAF.Path = "";
                     fPWAF.TTFACCFileType = TTFACCFileType.RootFolderType;
                     fPWAF.FileName = Path.GetFileName(fPWAF.Path);
                     return fPWAF;
                 }
-                int index = path.LastIndexOf(@"\");
-                // A separator at index 2 means a first-level folder like "C:\abc", whose parent is
-                // the drive root "C:\".
-                if (index == 2)
+                int index = path.LastIndexOf(Path.DirectorySeparatorChar);
+                // A separator at the end of the drive root means a first-level folder like "C:\abc"
+                // (or "/abc"), whose parent is the drive root "C:\" (or "/").
+                if (index == Path.GetPathRoot(path).Length - 1 && !path.StartsWith(@"\\"))
                 {
-                    fPWAF.Path = path.Substring(0, 3);
+                    fPWAF.Path = path.Substring(0, index + 1);
                     fPWAF.FileName = fPWAF.Path;
                     return fPWAF;
                 }
@@ -2645,7 +2645,7 @@ namespace FilerStudio
                 fPWAF.Path = path.Substring(0, index);
                 fPWAF.FileName = Path.GetFileName(fPWAF.Path);
                 // A parent of the form "\\server" is marked NetworkType.
-                if (fPWAF.Path.Substring(0, 2) == @"\\")
+                if (fPWAF.Path.StartsWith(@"\\"))
                 {
                     int serverNameLength = fPWAF.Path.Substring(2).IndexOf(@"\");
                     if (serverNameLength == -1)
@@ -3259,7 +3259,7 @@ namespace FilerStudio
         {
             string targetFolder = String.Empty;
             targetFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.SendTo);
-            System.IO.DirectoryInfo direc = new System.IO.DirectoryInfo(targetFolder);
+            System.IO.DirectoryInfo direc = targetFolder == "" ? null : new System.IO.DirectoryInfo(targetFolder);
             ToolStripMenuItem sendMenu=new ToolStripMenuItem();
 
             TagTabPage tagTabPage = this.GetActiveTagTabPage();
@@ -3278,7 +3278,7 @@ namespace FilerStudio
                 sendMenu.Enabled = false;
             }
             sendMenu.Text = "送る";
-            if (!direc.Exists)
+            if (direc == null || !direc.Exists)
             {
                 return sendMenu;
             }

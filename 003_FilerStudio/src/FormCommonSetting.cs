@@ -48,12 +48,14 @@ namespace FilerStudio
             // 
             // propertyGrid1
             // 
+            this.propertyGrid1.Name = "propertyGrid1";
             this.propertyGrid1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.propertyGrid1.Location = new Point(8, 8);
             this.propertyGrid1.Size = new Size(336, 352);
             // 
             // buttonOK
             // 
+            this.buttonOK.Name = "buttonOK";
             this.buttonOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.buttonOK.Location = new Point(188, 368);
             this.buttonOK.Size = new Size(75, 23);
@@ -62,6 +64,7 @@ namespace FilerStudio
             // 
             // buttonCancel
             // 
+            this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.buttonCancel.Location = new Point(269, 368);
             this.buttonCancel.Size = new Size(75, 23);
@@ -70,6 +73,7 @@ namespace FilerStudio
             // 
             // FormCommonSetting
             // 
+            this.Name = "FormCommonSetting";
             this.ClientSize = new Size(352, 400);
             this.Controls.Add(this.propertyGrid1);
             this.Controls.Add(this.buttonOK);

@@ -38,11 +38,13 @@ namespace FilerStudio
             // 
             // propertyGrid1
             // 
+            this.propertyGrid1.Name = "propertyGrid1";
             this.propertyGrid1.Dock = DockStyle.Fill;
             this.propertyGrid1.PropertyValueChanged += new PropertyValueChangedEventHandler(this.propertyGrid1_PropertyValueChanged);
             // 
             // FormMainSetting
             // 
+            this.Name = "FormMainSetting";
             this.ClientSize = new Size(400, 400);
             this.Controls.Add(this.propertyGrid1);
             this.Text = "設定";

@@ -45,16 +45,19 @@ namespace FilerStudio
             // 
             // label1
             // 
+            this.label1.Name = "label1";
             this.label1.Location = new Point(12, 12);
             this.label1.Size = new Size(296, 16);
             // 
             // textBox1
             // 
+            this.textBox1.Name = "textBox1";
             this.textBox1.Location = new Point(12, 32);
             this.textBox1.Size = new Size(296, 19);
             // 
             // buttonOK
             // 
+            this.buttonOK.Name = "buttonOK";
             this.buttonOK.DialogResult = DialogResult.OK;
             this.buttonOK.Location = new Point(152, 62);
             this.buttonOK.Size = new Size(75, 23);
@@ -62,6 +65,7 @@ namespace FilerStudio
             // 
             // buttonCancel
             // 
+            this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.DialogResult = DialogResult.Cancel;
             this.buttonCancel.Location = new Point(233, 62);
             this.buttonCancel.Size = new Size(75, 23);
@@ -69,6 +73,7 @@ namespace FilerStudio
             // 
             // FormMakeFile
             // 
+            this.Name = "FormMakeFile";
             this.AcceptButton = this.buttonOK;
             this.CancelButton = this.buttonCancel;
             this.ClientSize = new Size(320, 96);

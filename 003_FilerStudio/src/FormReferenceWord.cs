@@ -120,46 +120,54 @@ namespace FilerStudio
             // 
             // label1
             // 
+            this.label1.Name = "label1";
             this.label1.Location = new Point(12, 15);
             this.label1.Size = new Size(90, 16);
             this.label1.Text = "検索する文字列";
             // 
             // label2
             // 
+            this.label2.Name = "label2";
             this.label2.Location = new Point(12, 43);
             this.label2.Size = new Size(90, 16);
             this.label2.Text = "置換後の文字列";
             // 
             // textBoxReferenceWord
             // 
+            this.textBoxReferenceWord.Name = "textBoxReferenceWord";
             this.textBoxReferenceWord.Location = new Point(104, 12);
             this.textBoxReferenceWord.Size = new Size(200, 19);
             // 
             // textBoxSubstitution
             // 
+            this.textBoxSubstitution.Name = "textBoxSubstitution";
             this.textBoxSubstitution.Location = new Point(104, 40);
             this.textBoxSubstitution.Size = new Size(200, 19);
             // 
             // checkBoxRegBool
             // 
+            this.checkBoxRegBool.Name = "checkBoxRegBool";
             this.checkBoxRegBool.Location = new Point(12, 68);
             this.checkBoxRegBool.Size = new Size(292, 20);
             this.checkBoxRegBool.Text = "正規表現";
             // 
             // checkBoxIgnoreCase
             // 
+            this.checkBoxIgnoreCase.Name = "checkBoxIgnoreCase";
             this.checkBoxIgnoreCase.Location = new Point(12, 90);
             this.checkBoxIgnoreCase.Size = new Size(292, 20);
             this.checkBoxIgnoreCase.Text = "大文字と小文字を区別する";
             // 
             // checkBoxRightToLeft
             // 
+            this.checkBoxRightToLeft.Name = "checkBoxRightToLeft";
             this.checkBoxRightToLeft.Location = new Point(12, 112);
             this.checkBoxRightToLeft.Size = new Size(292, 20);
             this.checkBoxRightToLeft.Text = "上へ検索";
             // 
             // buttonReference
             // 
+            this.buttonReference.Name = "buttonReference";
             this.buttonReference.Location = new Point(316, 10);
             this.buttonReference.Size = new Size(90, 23);
             this.buttonReference.Text = "検索";
@@ -167,6 +175,7 @@ namespace FilerStudio
             // 
             // buttonSubstitution
             // 
+            this.buttonSubstitution.Name = "buttonSubstitution";
             this.buttonSubstitution.Location = new Point(316, 38);
             this.buttonSubstitution.Size = new Size(90, 23);
             this.buttonSubstitution.Text = "置換";
@@ -174,6 +183,7 @@ namespace FilerStudio
             // 
             // buttonAllSubstitution
             // 
+            this.buttonAllSubstitution.Name = "buttonAllSubstitution";
             this.buttonAllSubstitution.Location = new Point(316, 66);
             this.buttonAllSubstitution.Size = new Size(90, 23);
             this.buttonAllSubstitution.Text = "すべて置換";
@@ -181,6 +191,7 @@ namespace FilerStudio
             // 
             // buttonClose
             // 
+            this.buttonClose.Name = "buttonClose";
             this.buttonClose.Location = new Point(316, 110);
             this.buttonClose.Size = new Size(90, 23);
             this.buttonClose.Text = "閉じる";
@@ -188,6 +199,7 @@ namespace FilerStudio
             // 
             // FormReferenceWord
             // 
+            this.Name = "FormReferenceWord";
             this.AcceptButton = this.buttonReference;
             this.ClientSize = new Size(418, 144);
             this.Controls.Add(this.label1);

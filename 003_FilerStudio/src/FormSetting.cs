@@ -50,6 +50,7 @@ namespace FilerStudio
             // 
             // tabControl1
             // 
+            this.tabControl1.Name = "tabControl1";
             this.tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.tabControl1.Controls.Add(this.tabPage1);
             this.tabControl1.Controls.Add(this.tabPage2);
@@ -58,24 +59,29 @@ namespace FilerStudio
             // 
             // tabPage1
             // 
+            this.tabPage1.Name = "tabPage1";
             this.tabPage1.Controls.Add(this.propertyGrid1);
             this.tabPage1.Text = "ファイラー";
             // 
             // tabPage2
             // 
+            this.tabPage2.Name = "tabPage2";
             this.tabPage2.Controls.Add(this.propertyGrid2);
             this.tabPage2.Text = "イメージ";
             // 
             // propertyGrid1
             // 
+            this.propertyGrid1.Name = "propertyGrid1";
             this.propertyGrid1.Dock = DockStyle.Fill;
             // 
             // propertyGrid2
             // 
+            this.propertyGrid2.Name = "propertyGrid2";
             this.propertyGrid2.Dock = DockStyle.Fill;
             // 
             // buttonOK
             // 
+            this.buttonOK.Name = "buttonOK";
             this.buttonOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.buttonOK.DialogResult = DialogResult.OK;
             this.buttonOK.Location = new Point(228, 396);
@@ -84,6 +90,7 @@ namespace FilerStudio
             // 
             // buttonCancel
             // 
+            this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.buttonCancel.DialogResult = DialogResult.Cancel;
             this.buttonCancel.Location = new Point(309, 396);
@@ -92,6 +99,7 @@ namespace FilerStudio
             // 
             // FormSetting
             // 
+            this.Name = "FormSetting";
             this.AcceptButton = this.buttonOK;
             this.CancelButton = this.buttonCancel;
             this.ClientSize = new Size(392, 428);

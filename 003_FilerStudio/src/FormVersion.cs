@@ -48,16 +48,19 @@ namespace FilerStudio
             // 
             // label1
             // 
+            this.label1.Name = "label1";
             this.label1.Location = new Point(12, 12);
             this.label1.Size = new Size(296, 16);
             // 
             // listBox1
             // 
+            this.listBox1.Name = "listBox1";
             this.listBox1.Location = new Point(12, 36);
             this.listBox1.Size = new Size(296, 136);
             // 
             // buttonOK
             // 
+            this.buttonOK.Name = "buttonOK";
             this.buttonOK.DialogResult = DialogResult.OK;
             this.buttonOK.Location = new Point(233, 180);
             this.buttonOK.Size = new Size(75, 23);
@@ -65,6 +68,7 @@ namespace FilerStudio
             // 
             // FormVersion
             // 
+            this.Name = "FormVersion";
             this.AcceptButton = this.buttonOK;
             this.ClientSize = new Size(320, 212);
             this.Controls.Add(this.label1);
