@@ -17,15 +17,6 @@ namespace FilerStudio
         public void ThreadStop() { throw new NotImplementedException(); }
     }
     public class FormMainSetting : Form { public MainForm _mainForm; }
-    public class FormImageView : Form
-    {
-        public SOLTATOR.SusieControl.SusieCenterControl SusieCenterControl;
-        public ImageControl imageControl;
-        public Form TmpMdiParent;
-        public ArrayList PluginGraphicFilterTypes;
-        public void SetFilePathWithArchiveFunctions(SOLTATOR.FPWAF.FilePathWithArchiveFunctions f) { throw new NotImplementedException(); }
-        public void SetImageIndex(int index) { throw new NotImplementedException(); }
-    }
     public class FormCommonSetting : Form { public object SelectedObject; public event EventHandler OkPushed; public event EventHandler CancelPushed; }
     public class FormMakeFile : Form { public string NameValue; }
     public class FormVersion : Form { public SOLTATOR.SusieControl.SusieCenterControl susieCenterControl; }
