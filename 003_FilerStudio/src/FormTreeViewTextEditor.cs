@@ -1285,8 +1285,9 @@ namespace FilerStudio
 				count++;
 				richTextBox.SelectedText = substitution;
 				// The caret moves one past the inserted text before the next search; each found
-				// match is replaced and counted once.
-				richTextBox.SelectionStart+=1;
+				// match is replaced and counted once. Select keeps the length 0 (Mono's
+				// SelectionStart setter brings back the replaced match's length).
+				richTextBox.Select(richTextBox.SelectionStart+1,0);
 			}
 			SetTitle(count+"回置換しました");
 		}

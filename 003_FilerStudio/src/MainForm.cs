@@ -604,6 +604,8 @@ namespace FilerStudio
         }
         private void tabControl1_Selected(object sender, TabControlEventArgs e)
         {
+            // Mono raises Selected when the first tab is added, before the other two exist.
+            if (tabControl1.TabPages.Count < 3) return;
             TabPage tabPage = tabControl1.SelectedTab;
             if (tabPage.Tag is FormTreeViewTextEditor)
             {

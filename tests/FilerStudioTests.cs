@@ -1,0 +1,159 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using FilerStudio;
+using SOLTATOR.CommonClass;
+using SOLTATOR.FPWAF;
+using Xunit;
+
+namespace Tests
+{
+    public class FilerStudioTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "filerstudio" + Guid.NewGuid().ToString("N"));
+
+        public FilerStudioTests() { Directory.CreateDirectory(dir); }
+
+        public void Dispose() { Directory.Delete(dir, true); }
+
+        static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) return (T)c;
+                T found = Find<T>(c);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static Form OpenForm<T>()
+        {
+            foreach (Form f in Application.OpenForms) if (f is T) return f;
+            return null;
+        }
+
+        // フォルダ計算: Form1 runs CalcFolderSize on its own thread and reads the sizes back per path.
+        [Fact]
+        public void FolderSizeCalcSumsSubFoldersOnAThread()
+        {
+            string sub = Path.Combine(dir, "sub");
+            Directory.CreateDirectory(Path.Combine(sub, "deeper"));
+            File.WriteAllBytes(Path.Combine(dir, "a"), new byte[10]);
+            File.WriteAllBytes(Path.Combine(sub, "b"), new byte[20]);
+            File.WriteAllBytes(Path.Combine(sub, "deeper", "c"), new byte[5]);
+
+            FolderSizeCalc calc = new FolderSizeCalc();
+            ManualResetEvent end = new ManualResetEvent(false);
+            int starts = 0;
+            calc.CalculateStart += delegate { starts++; };
+            calc.CalculateEnd += delegate { end.Set(); };
+            Assert.Null(calc.GetItemFromPath(dir));
+            calc.FolderPaths = new System.Collections.ArrayList { dir };
+            new Thread(new ThreadStart(calc.CalcFolderSize)).Start();
+            Assert.True(end.WaitOne(10000));
+
+            Assert.Equal(1, starts);
+            Assert.Equal(35, calc.GetItemFromPath(dir).fileSize);
+            Assert.Equal(3, calc.GetItemFromPath(dir).fileNum);
+            // The list shows sub-folders of the calculated folder too, with % of their parent.
+            Assert.Equal(25, calc.GetItemFromPath(sub).fileSize);
+            Assert.Equal(2, calc.GetItemFromPath(sub).fileNum);
+        }
+
+        // The up button and Backspace: folders with '/' go up to "/" then to the root; inside an
+        // archive up goes one '/' level, then out to the archive, then to its folder.
+        [Fact]
+        public void UpFolderFromFoldersAndInsideAnArchive()
+        {
+            using (Form1 form1 = new Form1())
+            {
+                string sub = Path.Combine(dir, "sub");
+                Directory.CreateDirectory(sub);
+                FilePathWithArchiveFunction up = form1.GetUpFolderFilePathWithArchiveFunction(FilePathControl.GetFilePathWithArchiveFunctionFromPath(sub));
+                Assert.Equal(dir, up.Path);
+                Assert.Equal(TTFACCFileType.FolderType, up.TTFACCFileType);
+
+                up = form1.GetUpFolderFilePathWithArchiveFunction(FilePathControl.GetFilePathWithArchiveFunctionFromPath("/tmp"));
+                Assert.Equal("/", up.Path);
+                up = form1.GetUpFolderFilePathWithArchiveFunction(up);
+                Assert.Equal("", up.Path);
+                Assert.Equal(TTFACCFileType.RootFolderType, up.TTFACCFileType);
+                Assert.Null(form1.GetUpFolderFilePathWithArchiveFunction(up));
+
+                string zip = Path.Combine(dir, "a.zip");
+                FilePathWithArchiveFunction inside = new FilePathWithArchiveFunction();
+                inside.Path = "d/e/";
+                inside.LibraryPath = zip;
+                inside.TTFACCFileType = TTFACCFileType.FolderType;
+                up = form1.GetUpFolderFilePathWithArchiveFunction(inside);
+                Assert.Equal("d/", up.Path);
+                Assert.Equal(zip, up.LibraryPath);
+                up = form1.GetUpFolderFilePathWithArchiveFunction(up);
+                Assert.Equal(zip, up.Path);
+                Assert.Null(up.LibraryPath);
+                Assert.Equal(TTFACCFileType.ArchiveType, up.TTFACCFileType);
+                up = form1.GetUpFolderFilePathWithArchiveFunction(up);
+                Assert.Equal(dir, up.Path);
+                Assert.Equal(TTFACCFileType.FolderType, up.TTFACCFileType);
+            }
+        }
+
+        // 検索と置換: the dialog's buttons drive the editor's replace on the file opened in a tab
+        // (as "タブ式テキストエディターに送る" opens it); "大文字と小文字を区別する" feeds IgnoreCase.
+        [Fact]
+        public void ReplaceAllThroughTheSearchDialogHonoursMatchCase()
+        {
+            string file = Path.Combine(dir, "a.txt");
+            File.WriteAllText(file, "abc ABC Abc abc");
+            using (FormTreeViewTextEditor editor = new FormTreeViewTextEditor())
+            using (FormReferenceWord formReferenceWord = new FormReferenceWord())
+            {
+                editor.FormTreeViewTextEditorSettingValue = new FormTreeViewTextEditor.FormTreeViewTextEditorSetting();
+                editor.AddTabPage(FilePathControl.GetFilePathWithArchiveFunctionFromPath(file));
+                RichTextBox richTextBox = Find<RichTextBox>(editor);
+                Assert.Equal("abc ABC Abc abc", richTextBox.Text);
+
+                formReferenceWord.AllSubstitutionPushed += new EventHandler(editor.AllSubstitution);
+                formReferenceWord.Show();
+                formReferenceWord.Controls["textBoxReferenceWord"].Text = "abc";
+                formReferenceWord.Controls["textBoxSubstitution"].Text = "x";
+                ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = true;
+                ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
+                Assert.Equal("x ABC Abc x", richTextBox.Text);
+
+                ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = false;
+                ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
+                Assert.Equal("x x x x", richTextBox.Text);
+            }
+        }
+
+        // The editor's 設定 menu: OK applies the edited copy, Cancel leaves the setting alone.
+        [Fact]
+        public void EditorSettingsOkAppliesAndCancelDoesNot()
+        {
+            using (FormTreeViewTextEditor editor = new FormTreeViewTextEditor())
+            {
+                editor.FormTreeViewTextEditorSettingValue = new FormTreeViewTextEditor.FormTreeViewTextEditorSetting();
+                ToolStripMenuItem settingMenu = null;
+                foreach (ToolStripItem item in Find<MenuStrip>(editor).Items) if (item.Text == "設定") settingMenu = (ToolStripMenuItem)item;
+                System.Drawing.Color foreColor = editor.FormTreeViewTextEditorSettingValue.ForeColor;
+
+                settingMenu.PerformClick();
+                FormCommonSetting dialog = (FormCommonSetting)OpenForm<FormCommonSetting>();
+                ((FormTreeViewTextEditor.FormTreeViewTextEditorSetting)dialog.SelectedObject).ForeColor = System.Drawing.Color.Red;
+                ((Button)dialog.Controls["buttonCancel"]).PerformClick();
+                Assert.Null(OpenForm<FormCommonSetting>());
+                Assert.Equal(foreColor, editor.FormTreeViewTextEditorSettingValue.ForeColor);
+
+                settingMenu.PerformClick();
+                dialog = (FormCommonSetting)OpenForm<FormCommonSetting>();
+                ((FormTreeViewTextEditor.FormTreeViewTextEditorSetting)dialog.SelectedObject).ForeColor = System.Drawing.Color.Red;
+                ((Button)dialog.Controls["buttonOK"]).PerformClick();
+                Assert.Null(OpenForm<FormCommonSetting>());
+                Assert.Equal(System.Drawing.Color.Red, editor.FormTreeViewTextEditorSettingValue.ForeColor);
+            }
+        }
+    }
+}
