@@ -1228,7 +1228,9 @@ namespace FilerStudio
                 this._Form1SettingValue = value;
 
                 // Each tab's controls, timer and thumbnails are disposed before the pages are
-                // cleared.
+                // cleared. Focus leaves the pages first: Mono moves it on from a disposed page to
+                // the tab control, which then reads a page that is gone.
+                this.tabControl1.Focus();
                 foreach (TabPage rg in this.tabControl1.TabPages)
                 {
                     TagTabPage tagTabPage = rg.Tag as TagTabPage;
