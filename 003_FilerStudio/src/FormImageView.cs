@@ -101,6 +101,7 @@ namespace FilerStudio
             this.pictureBox1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+            this.pictureBox1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseDown);
             // 
             // FormImageView
             // 
@@ -239,6 +240,15 @@ namespace FilerStudio
                     return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>
+        /// Clicking the picture takes the keys back from a filter's setting form; the picture box
+        /// itself cannot hold the focus, and Mono does not hand it back to the form on activation.
+        /// </summary>
+        private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
+        {
+            this.Focus();
         }
 
         /// <summary>
