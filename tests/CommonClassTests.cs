@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.IO;
+using SOLTATOR.CommonClass;
+using SOLTATOR.Win32;
+using Xunit;
+
+namespace Tests
+{
+    public class CommonClassTests
+    {
+        [Fact]
+        public void CharSplitStringsTrimsItemsAndFailsOnABlankOne()
+        {
+            CharSplitStrings strings = new CharSplitStrings();
+            Assert.True(strings.SetCharSplitStringsString(" .zip , .lzh"));
+            Assert.Equal(2, strings.Length);
+            Assert.True(StaticFunctions.CheckExtension(".LZH", strings));
+            Assert.False(new CharSplitStrings().SetCharSplitStringsString("a,,b"));
+            Assert.False(new CharSplitStrings().SetCharSplitStringsString("a,b,"));
+        }
+
+        [Fact]
+        public void AdjustWindowSizeKeepsTheAspectInsideTheTarget()
+        {
+            int width = 0, height = 0;
+            StaticFunctions.adjustWindowSize(400, 200, 100, 100, ref width, ref height);
+            Assert.Equal(new[] { 100, 50 }, new[] { width, height });
+            StaticFunctions.adjustWindowSize(200, 400, 100, 100, ref width, ref height);
+            Assert.Equal(new[] { 50, 100 }, new[] { width, height });
+        }
+
+        [Fact]
+        public void CheckExtensionIgnoresCase()
+        {
+            Assert.True(StaticFunctions.CheckExtension(".JPG", new[] { ".png", ".jpg" }));
+            Assert.True(StaticFunctions.CheckExtension(".Png", new ArrayList { ".png" }));
+            Assert.False(StaticFunctions.CheckExtension(".gif", new[] { ".png", ".jpg" }));
+        }
+
+        [Fact]
+        public void ReverseOrderArrayListKeepsTheMiddleOfAnOddCount()
+        {
+            ArrayList list = new ArrayList { 1, 2, 3, 4, 5 };
+            StaticFunctions.ReverseOrderArrayList(list);
+            Assert.Equal(new object[] { 5, 4, 3, 2, 1 }, list.ToArray());
+        }
+
+        [Fact]
+        public void SHFileOperationCopiesMovesAndDeletesFilesAndFolders()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "shfo" + Guid.NewGuid().ToString("N"));
+            string from = Path.Combine(root, "from"), to = Path.Combine(root, "to");
+            Directory.CreateDirectory(Path.Combine(from, "sub"));
+            Directory.CreateDirectory(to);
+            File.WriteAllText(Path.Combine(from, "a.txt"), "a");
+            File.WriteAllText(Path.Combine(from, "sub", "b.txt"), "b");
+            try
+            {
+                string[] paths = { Path.Combine(from, "a.txt"), Path.Combine(from, "sub") };
+                StaticFunctions.SHFileOperation(IntPtr.Zero, paths, to, SHFileOperationFlag.FO_COPY);
+                Assert.Equal("b", File.ReadAllText(Path.Combine(to, "sub", "b.txt")));
+                Assert.True(File.Exists(paths[0]));
+
+                string moved = Path.Combine(root, "moved");
+                Directory.CreateDirectory(moved);
+                StaticFunctions.SHFileOperation(IntPtr.Zero, paths, moved, SHFileOperationFlag.FO_MOVE);
+                Assert.Equal("a", File.ReadAllText(Path.Combine(moved, "a.txt")));
+                Assert.True(File.Exists(Path.Combine(moved, "sub", "b.txt")));
+                Assert.False(Directory.Exists(paths[1]));
+
+                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(moved, "a.txt"), Path.Combine(moved, "sub") }, "", SHFileOperationFlag.FO_DELETE);
+                Assert.Empty(Directory.GetFileSystemEntries(moved));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
