@@ -284,7 +284,7 @@ namespace FilerStudio
             ImageControl.SusieCenterControl = SusieCenterControl;
 
             Form1.Form1Setting form1Setting;
-            string fileLocation = Application.StartupPath + "\\Save\\";
+            string fileLocation = Application.StartupPath + "\\save\\";
             System.Runtime.Serialization.Formatters.Soap.SoapFormatter binaryFormatter = new
                 System.Runtime.Serialization.Formatters.Soap.SoapFormatter();
             try
@@ -404,6 +404,8 @@ namespace FilerStudio
             formMainSetting.Show();
 
             tabControl1.TabPages[1].Show();
+            // Mono's TabControl hides only the page it leaves, so the shown page would cover the others.
+            tabControl1.TabPages[1].Hide();
 
 
             SetShortcut();
