@@ -56,10 +56,7 @@ namespace Tests
             CompressSetting setting = new CompressSetting();
             setting.CompressionTypeValue = type;
             string[] paths = { Path.Combine(dir, "a.txt"), Path.Combine(dir, "b[1].txt"), Path.Combine(dir, "sub"), Path.Combine(dir, "日本語.txt") };
-            // Compression3 uses no state of the form. A constructed Form1 (controls made on the test
-            // thread while other classes make theirs) now and then crashes Mono, so none is built.
-            Form1 form = (Form1)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Form1));
-            form.Compression3(IntPtr.Zero, paths, setting, dir, "out");
+            new Form1().Compression3(IntPtr.Zero, paths, setting, dir, "out");
 
             string arc = Path.Combine(dir, "out." + ext);
             LCTP.ArchiveEntry[] entries = LCTP.GetEntries(arc);
