@@ -1595,6 +1595,14 @@ namespace FilerStudio
         /// </summary>
         private void BeforLabelEdit(object o, LabelEditEventArgs e)
         {
+            // Mono starts an edit on the press of any click on a selected item (Windows never with
+            // a button held): it ate double-clicks and stayed open, shortcuts off, after a
+            // right-click menu. It is ended right after the press (cancelling here crashes Mono).
+            if (Control.MouseButtons != MouseButtons.None)
+            {
+                ListView listView = o as ListView;
+                this.BeginInvoke(new MethodInvoker(delegate { listView.Focus(); }));
+            }
             this.toolStripMenuItem5.ShortcutKeys = Keys.None;
             this.toolStripMenuItem6.ShortcutKeys = Keys.None;
             this.toolStripMenuItem7.ShortcutKeys = Keys.None;
