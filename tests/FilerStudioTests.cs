@@ -100,6 +100,30 @@ namespace Tests
             }
         }
 
+        // 切り取り then 貼り付け moves the file: the paste reads the drop effect the cut left on
+        // the clipboard (under Mono the stream came back at its end and every paste copied).
+        [Fact]
+        public void PasteAfterCutMovesTheFile()
+        {
+            string from = Path.Combine(dir, "from"), to = Path.Combine(dir, "to");
+            Directory.CreateDirectory(from);
+            Directory.CreateDirectory(to);
+            File.WriteAllText(Path.Combine(from, "a.txt"), "a");
+            using (Form1 form1 = new Form1())
+            {
+                Form1.TagTabPage ttp = new Form1.TagTabPage();
+                ttp.Fflv3 = new SOLTATOR.CommonControl.FileFolderListView3();
+                ttp.Fflv3.FilePathWithArchiveFunctionValue = FilePathControl.GetFilePathWithArchiveFunctionFromPath(to);
+                TabPage page = new TabPage();
+                page.Tag = ttp;
+                form1.TabControl.TabPages.Add(page);
+                StaticFunctions.FileCopyCut(2, new string[] { Path.Combine(from, "a.txt") });
+                typeof(Form1).GetMethod("toolStripMenuItem8_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form1, new object[] { null, null });
+            }
+            Assert.True(File.Exists(Path.Combine(to, "a.txt")));
+            Assert.False(File.Exists(Path.Combine(from, "a.txt")));
+        }
+
         // 検索と置換: the dialog's buttons drive the editor's replace on the file opened in a tab
         // (as "タブ式テキストエディターに送る" opens it); "大文字と小文字を区別する" feeds IgnoreCase.
         [Fact]

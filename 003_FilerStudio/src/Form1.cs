@@ -3780,6 +3780,8 @@ namespace FilerStudio
             SHFileOperationFlag Flag = default(SHFileOperationFlag);
             MemoryStream memo = (MemoryStream)tgo.GetData("Preferred DropEffect");
             if (memo == null) return;
+            // Mono hands the stream back at its end, which read as -1, a copy, for a cut.
+            memo.Position = 0;
             // Copy is tested first, so a value that has both copy and move flags is treated as a
             // copy.
             int i = memo.ReadByte();
