@@ -3501,6 +3501,8 @@ namespace FilerStudio
             // The last tab is never closed.
             if (this.tabControl1.TabPages.Count == 1) return;
 
+            // Focus leaves the page first, as in the Form1SettingValue setter (Mono).
+            this.tabControl1.Focus();
             tagTabPage.Dispose();
             this.tabControl1.TabPages.Remove(tabPage);
         }
