@@ -1595,6 +1595,14 @@ namespace FilerStudio
         /// </summary>
         private void BeforLabelEdit(object o, LabelEditEventArgs e)
         {
+            // Mono starts an edit on the press of any click on a selected item (Windows never with
+            // a button held): it ate double-clicks and stayed open, shortcuts off, after a
+            // right-click menu. It is ended right after the press (cancelling here crashes Mono).
+            if (Control.MouseButtons != MouseButtons.None)
+            {
+                ListView listView = o as ListView;
+                this.BeginInvoke(new MethodInvoker(delegate { listView.Focus(); }));
+            }
             this.toolStripMenuItem5.ShortcutKeys = Keys.None;
             this.toolStripMenuItem6.ShortcutKeys = Keys.None;
             this.toolStripMenuItem7.ShortcutKeys = Keys.None;
@@ -3493,6 +3501,8 @@ namespace FilerStudio
             // The last tab is never closed.
             if (this.tabControl1.TabPages.Count == 1) return;
 
+            // Focus leaves the page first, as in the Form1SettingValue setter (Mono).
+            this.tabControl1.Focus();
             tagTabPage.Dispose();
             this.tabControl1.TabPages.Remove(tabPage);
         }
@@ -3772,6 +3782,8 @@ namespace FilerStudio
             SHFileOperationFlag Flag = default(SHFileOperationFlag);
             MemoryStream memo = (MemoryStream)tgo.GetData("Preferred DropEffect");
             if (memo == null) return;
+            // Mono hands the stream back at its end, which read as -1, a copy, for a cut.
+            memo.Position = 0;
             // Copy is tested first, so a value that has both copy and move flags is treated as a
             // copy.
             int i = memo.ReadByte();
