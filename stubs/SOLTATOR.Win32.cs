@@ -1,10 +1,12 @@
 // Stand-in for the Windows shell and user32 API (shell32.dll, user32.dll) that SOLTATOR.Win32 wraps.
 // These machines have neither: SHFileOperation copies, moves and deletes on this file system itself;
+// like the shell, it asks before deleting for a window (hWnd) that calls it;
 // SendMessage has no window to reach and answers 0; icon lookups give index 0.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace SOLTATOR.Win32
 {
@@ -126,8 +128,15 @@ namespace SOLTATOR.Win32
 		public static int SHFileOperation(ref SHFILEOPSTRUCT op)
 		{
 			string to = op.pto == IntPtr.Zero ? null : Marshal.PtrToStringAnsi(op.pto);
+			List<string> list = ReadList(op.pfrom);
+			if ((SHFileOperationFlag)op.wfunc == SHFileOperationFlag.FO_DELETE && op.hWnd != IntPtr.Zero
+				&& MessageBox.Show(Control.FromHandle(op.hWnd), list.Count + " 個の項目を削除しますか？", "削除の確認",
+					MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+			{
+				return 1;
+			}
 			int result = 0;
-			foreach (string from in ReadList(op.pfrom))
+			foreach (string from in list)
 			{
 				try
 				{
