@@ -179,5 +179,23 @@ namespace Tests
                 Assert.Equal(System.Drawing.Color.Red, editor.FormTreeViewTextEditorSettingValue.ForeColor);
             }
         }
+
+        // Settings come back at the next start: the saved pane sizes are not auto-scaled again when
+        // the editor loads (Mono's font is not the designer's 5x12, so they grew at each start).
+        [Fact]
+        public void EditorKeepsTheSavedPaneSizesWhenItLoads()
+        {
+            using (FormTreeViewTextEditor editor = new FormTreeViewTextEditor())
+            {
+                FormTreeViewTextEditor.FormTreeViewTextEditorSetting setting = new FormTreeViewTextEditor.FormTreeViewTextEditorSetting();
+                setting.LeftWidth = 200;
+                setting.TreeViewHeight = 150;
+                editor.SusieCenterControl = new SOLTATOR.SusieControl.SusieCenterControl();
+                editor.FormTreeViewTextEditorSettingValue = setting;
+                editor.Show();
+                Assert.Equal(200, editor.FormTreeViewTextEditorSettingValue.LeftWidth);
+                Assert.Equal(150, editor.FormTreeViewTextEditorSettingValue.TreeViewHeight);
+            }
+        }
     }
 }

@@ -1514,6 +1514,11 @@ namespace FilerStudio
 			fileFolderListView1.SusieCenterControl = susieCenterControl;
 
 			this.Text=title;
+			// The saved sizes were measured after the form's auto scaling, which ran again on them just
+			// before Load (Mono's fonts are not the designer's 5x12); set them back so they do not grow at
+			// each start.
+			this.fileFolderTreeView1.Height = formTreeViewTextEditorSetting.TreeViewHeight;
+			this.panel1.Width = formTreeViewTextEditorSetting.LeftWidth;
 
 			MakeMenu(this.ファイルFToolStripMenuItem.DropDownItems);
 			MakeMenu(this.contextMenu2.Items);	
