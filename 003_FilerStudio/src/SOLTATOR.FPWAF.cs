@@ -320,21 +320,33 @@ namespace SOLTATOR.FPWAF{
 				return fPWAF;
 			}
 			if(Directory.Exists(path)){
-				DirectoryInfo directoryInfo=new DirectoryInfo(path);
-				fPWAF.FileName=directoryInfo.Name;
-				fPWAF.WriteTime=directoryInfo.LastWriteTime;
-				fPWAF.TTFACCFileType=TTFACCFileType.FolderType;
-				return fPWAF;
+				fPWAF=GetFolderFilePathWithArchiveFunction(new DirectoryInfo(path));
+			}else if(File.Exists(path)){
+				fPWAF=GetFileFilePathWithArchiveFunction(new FileInfo(path));
+			}else{
+				return null;
 			}
-			if(File.Exists(path)){
-				FileInfo fileInfo=new FileInfo(path);
-				fPWAF.FileName=fileInfo.Name;
-				fPWAF.FileSize=fileInfo.Length;
-				fPWAF.WriteTime=fileInfo.LastWriteTime;
-				fPWAF.TTFACCFileType=TTFACCFileType.ArchiveType;
-				return fPWAF;
-			}
-			return null;
+			fPWAF.Path=path;
+			return fPWAF;
+		}
+
+		static FilePathWithArchiveFunction GetFolderFilePathWithArchiveFunction(DirectoryInfo folder){
+			FilePathWithArchiveFunction fPWAF=new FilePathWithArchiveFunction();
+			fPWAF.Path=folder.FullName;
+			fPWAF.FileName=folder.Name;
+			fPWAF.WriteTime=folder.LastWriteTime;
+			fPWAF.TTFACCFileType=TTFACCFileType.FolderType;
+			return fPWAF;
+		}
+
+		static FilePathWithArchiveFunction GetFileFilePathWithArchiveFunction(FileInfo file){
+			FilePathWithArchiveFunction fPWAF=new FilePathWithArchiveFunction();
+			fPWAF.Path=file.FullName;
+			fPWAF.FileName=file.Name;
+			fPWAF.FileSize=file.Length;
+			fPWAF.WriteTime=file.LastWriteTime;
+			fPWAF.TTFACCFileType=TTFACCFileType.ArchiveType;
+			return fPWAF;
 		}
 
 		/// <summary>
@@ -470,22 +482,11 @@ namespace SOLTATOR.FPWAF{
 			try{
 				if(folderFlag){
 					foreach(DirectoryInfo folder in directoryInfo.GetDirectories()){
-						FilePathWithArchiveFunction fPWAF=new FilePathWithArchiveFunction();
-						fPWAF.Path=folder.FullName;
-						fPWAF.FileName=folder.Name;
-						fPWAF.WriteTime=folder.LastWriteTime;
-						fPWAF.TTFACCFileType=TTFACCFileType.FolderType;
-						fPWAFs.AppendFilePathWithArchiveFunction(fPWAF);
+						fPWAFs.AppendFilePathWithArchiveFunction(GetFolderFilePathWithArchiveFunction(folder));
 					}
 				}
 				foreach(FileInfo file in directoryInfo.GetFiles("*",subFolderFlag?SearchOption.AllDirectories:SearchOption.TopDirectoryOnly)){
-					FilePathWithArchiveFunction fPWAF=new FilePathWithArchiveFunction();
-					fPWAF.Path=file.FullName;
-					fPWAF.FileName=file.Name;
-					fPWAF.FileSize=file.Length;
-					fPWAF.WriteTime=file.LastWriteTime;
-					fPWAF.TTFACCFileType=TTFACCFileType.ArchiveType;
-					fPWAFs.AppendFilePathWithArchiveFunction(fPWAF);
+					fPWAFs.AppendFilePathWithArchiveFunction(GetFileFilePathWithArchiveFunction(file));
 				}
 			}catch{
 				return fPWAFs;
