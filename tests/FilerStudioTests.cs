@@ -180,6 +180,25 @@ namespace Tests
             }
         }
 
+        // 設定: a key that is no shortcut (a plain letter) is refused with a message and the valid key
+        // stays (under Mono it was taken, and typing the letter then switched tabs).
+        [Fact]
+        public void ShortcutSettingRefusesALetterAndKeepsTheValidKey()
+        {
+            FilerStudioSetting setting = new FilerStudioSetting();
+            setting.TabTextEditorShortcut = Keys.Control | Keys.E;
+            int messages = 0;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += delegate { foreach (Form f in Application.OpenForms) if (f.Modal) { messages++; f.Close(); return; } };
+                timer.Start();
+                setting.TabTextEditorShortcut = Keys.A;
+            }
+            Assert.Equal(1, messages);
+            Assert.Equal(Keys.Control | Keys.E, setting.TabTextEditorShortcut);
+        }
+
         // Settings come back at the next start: the saved pane sizes are not auto-scaled again when
         // the editor loads (Mono's font is not the designer's 5x12, so they grew at each start).
         [Fact]

@@ -68,6 +68,19 @@ namespace Tests
             Assert.Equal(1, redraws);
         }
 
+        // The viewer turns a filter off by Dispose, which closes the filter's slider window.
+        [Fact]
+        public void BrightnessDisposeClosesItsSettingForm()
+        {
+            BrightnessPluginFilter.BrightnessPluginFilter filter = new BrightnessPluginFilter.BrightnessPluginFilter();
+            filter.Init();
+            filter.ShowSettingForm();
+            Form form = null;
+            foreach (Form f in Application.OpenForms) if (f is BrightnessPluginFilter.Form1 && f.Visible) form = f;
+            filter.Dispose();
+            Assert.False(form.Visible);
+        }
+
         [Fact]
         public void SaturationSliderSetsTheFilterAndAsksForARedraw()
         {

@@ -100,6 +100,7 @@ namespace BrightnessPluginFilter {
 		}
 
 		public override void Dispose() {
+			form1.Close();
 		}
 
 		public override void Init() {

@@ -39,9 +39,11 @@ namespace FilerStudio
                 {
                     // A throwaway menu item checks the key: its ShortcutKeys setter throws
                     // InvalidEnumArgumentException for a combination it rejects, so the field only
-                    // changes when the key is accepted.
+                    // changes when the key is accepted. Mono's setter checks nothing, so the key is
+                    // also checked as .NET's setter does.
                     ToolStripMenuItem item = new ToolStripMenuItem();
                     item.ShortcutKeys = value;
+                    if (value != Keys.None && !ToolStripManager.IsValidShortcut(value)) throw new InvalidEnumArgumentException("value", (int)value, typeof(Keys));
                     _filerShortcut = value;
                 }
                 catch(InvalidEnumArgumentException e)
@@ -69,6 +71,7 @@ namespace FilerStudio
                     // place.
                     ToolStripMenuItem item = new ToolStripMenuItem();
                     item.ShortcutKeys = value;
+                    if (value != Keys.None && !ToolStripManager.IsValidShortcut(value)) throw new InvalidEnumArgumentException("value", (int)value, typeof(Keys));
                     _tabTextEditorShortcut = value;
                 }
                 catch (InvalidEnumArgumentException e)
@@ -94,6 +97,7 @@ namespace FilerStudio
                     // place.
                     ToolStripMenuItem item = new ToolStripMenuItem();
                     item.ShortcutKeys = value;
+                    if (value != Keys.None && !ToolStripManager.IsValidShortcut(value)) throw new InvalidEnumArgumentException("value", (int)value, typeof(Keys));
                     _filerStudioSettingShortcut = value;
                 }
                 catch (InvalidEnumArgumentException e)

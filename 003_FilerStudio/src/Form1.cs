@@ -3269,7 +3269,8 @@ namespace FilerStudio
         {
             string targetFolder = String.Empty;
             targetFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.SendTo);
-            System.IO.DirectoryInfo direc = targetFolder == "" ? null : new System.IO.DirectoryInfo(targetFolder);
+            // Mono answers "" for SendTo: use the folder where Windows keeps it.
+            System.IO.DirectoryInfo direc = new System.IO.DirectoryInfo(targetFolder == "" ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft", "Windows", "SendTo") : targetFolder);
             ToolStripMenuItem sendMenu=new ToolStripMenuItem();
 
             TagTabPage tagTabPage = this.GetActiveTagTabPage();
@@ -3288,7 +3289,7 @@ namespace FilerStudio
                 sendMenu.Enabled = false;
             }
             sendMenu.Text = "送る";
-            if (direc == null || !direc.Exists)
+            if (!direc.Exists)
             {
                 return sendMenu;
             }

@@ -262,8 +262,7 @@ namespace FilerStudio
             {
                 if (activeFilter.GetType() == type)
                 {
-                    // The redraw handler stays subscribed: a setting form left open by its filter
-                    // still raises UpDateScreen, which then only redraws.
+                    // The redraw handler stays subscribed; the filter's Dispose closes its setting form.
                     this.activeFilters.Remove(activeFilter);
                     activeFilter.Dispose();
                     filterMenuItem.Checked = false;

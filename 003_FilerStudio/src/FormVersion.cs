@@ -51,6 +51,8 @@ namespace FilerStudio
             this.label1.Name = "label1";
             this.label1.Location = new Point(12, 12);
             this.label1.Size = new Size(296, 16);
+            // Mono draws nothing in a label shorter than a line of its font, here taller than 16 px.
+            this.label1.AutoSize = true;
             // 
             // listBox1
             // 
