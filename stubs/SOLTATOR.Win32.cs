@@ -150,6 +150,13 @@ namespace SOLTATOR.Win32
 							if (Directory.Exists(from)) Directory.Move(from, target); else File.Move(from, target);
 							break;
 						case SHFileOperationFlag.FO_COPY:
+							// Like the shell, a copy into its own folder gets a new name (a - コピー.txt, a - コピー (2).txt) and leaves the original as it was.
+							if (Path.GetFullPath(target) == Path.GetFullPath(from.TrimEnd('/', '\\')))
+							{
+								string ext = Directory.Exists(from) ? "" : Path.GetExtension(target), stem = target.Substring(0, target.Length - ext.Length) + " - コピー";
+								target = stem + ext;
+								for (int n = 2; File.Exists(target) || Directory.Exists(target); n++) target = stem + " (" + n + ")" + ext;
+							}
 							Copy(from, target);
 							break;
 					}
@@ -186,7 +193,7 @@ namespace SOLTATOR.Win32
 				byte b;
 				while ((b = Marshal.ReadByte(p, offset++)) != 0) bytes.Add(b);
 				if (bytes.Count == 0) return list;
-				list.Add(System.Text.Encoding.Default.GetString(bytes.ToArray()));
+				list.Add(System.Text.Encoding.UTF8.GetString(bytes.ToArray())); // Mono's Marshal.StringToCoTaskMemAnsi writes UTF-8
 			}
 		}
 	}

@@ -77,5 +77,32 @@ namespace Tests
                 Directory.Delete(root, true);
             }
         }
+
+        // Japanese names reach the shell stand-in whole; a copy pasted into its own folder gets
+        // the shell's new name and leaves the original as it was.
+        [Fact]
+        public void SHFileOperationCopiesJapaneseNamesAndACopyIntoItsOwnFolder()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "shfo" + Guid.NewGuid().ToString("N"));
+            string from = Path.Combine(root, "from"), to = Path.Combine(root, "to");
+            Directory.CreateDirectory(Path.Combine(from, "サブ"));
+            Directory.CreateDirectory(to);
+            File.WriteAllText(Path.Combine(from, "a.txt"), "a");
+            File.WriteAllText(Path.Combine(from, "画像 b.txt"), "b");
+            try
+            {
+                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(from, "画像 b.txt"), Path.Combine(from, "サブ") }, to, SHFileOperationFlag.FO_COPY);
+                Assert.Equal("b", File.ReadAllText(Path.Combine(to, "画像 b.txt")));
+                Assert.True(Directory.Exists(Path.Combine(to, "サブ")));
+
+                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(from, "a.txt") }, from, SHFileOperationFlag.FO_COPY);
+                Assert.Equal("a", File.ReadAllText(Path.Combine(from, "a.txt")));
+                Assert.Equal("a", File.ReadAllText(Path.Combine(from, "a - コピー.txt")));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }

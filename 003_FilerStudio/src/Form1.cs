@@ -3218,6 +3218,7 @@ namespace FilerStudio
             FilePathWithArchiveFunction fPWAF = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue;
             if (fPWAF.Path == "") return;
             if (fPWAF.LibraryPath != null) return;
+            if (fPWAF.TTFACCFileType != TTFACCFileType.FolderType) return;
             if (tagTabPage.Fflv3.SelectedItems.Count == 0) return;
             // The shell expects a list of paths, each ending in a null character, with one more
             // null at the end.
@@ -3332,7 +3333,9 @@ namespace FilerStudio
             }
 
             // The archive is named after the first selected item and created in the current
-            // folder. With nothing selected, filePaths[0] throws.
+            // folder. Mono builds the context menu before the click clears the selection, so 圧縮
+            // can come here with nothing selected: nothing is compressed then.
+            if (filePaths.Length == 0) return;
             this.Compression3(this.Handle, filePaths, this.Form1SettingValue.CompressSetting, tgp.Fflv3.FilePathWithArchiveFunctionValue.Path, Path.GetFileNameWithoutExtension(filePaths[0]));
         }
 
@@ -3749,6 +3752,7 @@ namespace FilerStudio
 
             if (fPWAF == null) return;
             if (fPWAF.LibraryPath != null) return;
+            if (fPWAF.TTFACCFileType != TTFACCFileType.FolderType) return;
 
             this.menuItem12_Click(null, null);
         }
@@ -3779,6 +3783,8 @@ namespace FilerStudio
         private void toolStripMenuItem8_Click(object sender, EventArgs e)
         {
             IDataObject tgo = Clipboard.GetDataObject();
+            // Mono gives null while the clipboard is empty: nothing to paste.
+            if (tgo == null) return;
             SHFileOperationFlag Flag = default(SHFileOperationFlag);
             MemoryStream memo = (MemoryStream)tgo.GetData("Preferred DropEffect");
             if (memo == null) return;
@@ -3797,6 +3803,7 @@ namespace FilerStudio
             }
             TagTabPage tagTabPage = this.GetActiveTagTabPage();
             if (tagTabPage == null) return;
+            if (tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.TTFACCFileType != TTFACCFileType.FolderType) return;
 
             string toFileDirectoryPath = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Path;
             string[] copyFileDirectoryPaths = (string[])tgo.GetData(DataFormats.FileDrop);
