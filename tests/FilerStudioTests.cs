@@ -153,6 +153,31 @@ namespace Tests
             }
         }
 
+        // 検索 selects the first match; すべて置換 after it still replaces every match, the first included.
+        [Fact]
+        public void ReplaceAllAfterSearchReplacesTheFirstMatchToo()
+        {
+            string file = Path.Combine(dir, "a.txt");
+            File.WriteAllText(file, "apple x apple");
+            using (FormTreeViewTextEditor editor = new FormTreeViewTextEditor())
+            using (FormReferenceWord formReferenceWord = new FormReferenceWord())
+            {
+                editor.FormTreeViewTextEditorSettingValue = new FormTreeViewTextEditor.FormTreeViewTextEditorSetting();
+                editor.AddTabPage(FilePathControl.GetFilePathWithArchiveFunctionFromPath(file));
+                RichTextBox richTextBox = Find<RichTextBox>(editor);
+
+                formReferenceWord.ReferencePushed += new EventHandler(editor.Reference);
+                formReferenceWord.AllSubstitutionPushed += new EventHandler(editor.AllSubstitution);
+                formReferenceWord.Show();
+                formReferenceWord.Controls["textBoxReferenceWord"].Text = "apple";
+                formReferenceWord.Controls["textBoxSubstitution"].Text = "pear";
+                ((Button)formReferenceWord.Controls["buttonReference"]).PerformClick();
+                Assert.Equal(5, richTextBox.SelectionLength);
+                ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
+                Assert.Equal("pear x pear", richTextBox.Text);
+            }
+        }
+
         // The editor's 設定 menu: OK applies the edited copy, Cancel leaves the setting alone.
         [Fact]
         public void EditorSettingsOkAppliesAndCancelDoesNot()

@@ -1151,13 +1151,15 @@ namespace FilerStudio
 				return;
 			}
 
-			if(!Clipboard.GetDataObject().GetDataPresent( DataFormats.Text ) )
+			// Mono's GetDataObject is null on an empty clipboard, and its RTF paste fails or adds a line
+			// break at the end of the text; the editor holds plain text, so it is pasted as text.
+			if(!Clipboard.ContainsText())
 			{
 				return;
 			}
 
 			TabTagData tabTagData = (TabTagData)tabPage.Tag;
-			tabTagData.RichTextBox.Paste();
+			tabTagData.RichTextBox.Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
 		}
 
 		private void Undo()
@@ -1276,9 +1278,9 @@ namespace FilerStudio
 
 			System.Windows.Forms.RichTextBox richTextBox = tabTagData.RichTextBox;
 
-			// Replace-all starts from the top of the text and always searches forward, whatever
-			// direction is set on the dialog.
-			richTextBox.SelectionStart = 0;
+			// Replace-all starts from the top of the text with no selection and always searches
+			// forward, whatever direction is set on the dialog.
+			richTextBox.Select(0,0);
 
 			while (Reference(formReferenceWord,false)== true)
 			{
@@ -1748,7 +1750,7 @@ namespace FilerStudio
 
 		private void menuItem20_Click(object sender, System.EventArgs e)
 		{
-			this.Close();
+			this.ParentForm.Close();
 		}
 
 		protected override void WndProc(ref Message m)
