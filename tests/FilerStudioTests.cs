@@ -63,7 +63,8 @@ namespace Tests
         }
 
         // The up button and Backspace: folders with '/' go up to "/" then to the root; inside an
-        // archive up goes one '/' level, then out to the archive, then to its folder.
+        // archive up goes one '/' level, then out to the archive, then to its folder; the tab takes
+        // the name of the folder ("d"), then of the archive.
         [Fact]
         public void UpFolderFromFoldersAndInsideAnArchive()
         {
@@ -89,11 +90,13 @@ namespace Tests
                 inside.TTFACCFileType = TTFACCFileType.FolderType;
                 up = form1.GetUpFolderFilePathWithArchiveFunction(inside);
                 Assert.Equal("d/", up.Path);
+                Assert.Equal("d", up.FileName);
                 Assert.Equal(zip, up.LibraryPath);
                 up = form1.GetUpFolderFilePathWithArchiveFunction(up);
                 Assert.Equal(zip, up.Path);
                 Assert.Null(up.LibraryPath);
                 Assert.Equal(TTFACCFileType.ArchiveType, up.TTFACCFileType);
+                Assert.Equal("a.zip", up.FileName);
                 up = form1.GetUpFolderFilePathWithArchiveFunction(up);
                 Assert.Equal(dir, up.Path);
                 Assert.Equal(TTFACCFileType.FolderType, up.TTFACCFileType);

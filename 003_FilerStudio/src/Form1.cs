@@ -672,6 +672,9 @@ namespace FilerStudio
 			// Windows フォーム デザイナ サポートに必要です。
 			//
             this.InitializeComponent();
+            // Mono sizes the tab strip by the first tab's caption, which the root tab leaves empty
+            // (about 8 px high); the strip gets its normal height here, under Mono only.
+            if (Type.GetType("Mono.Runtime") != null) this.tabControl1.ItemSize = new Size(0, this.tabControl1.Font.Height + this.tabControl1.Padding.Y * 2);
         }
  
 
@@ -2674,10 +2677,11 @@ namespace FilerStudio
                 fPWAF.Path = fPWAF.LibraryPath;
                 fPWAF.LibraryPath = null;
                 fPWAF.TTFACCFileType = TTFACCFileType.ArchiveType;
+                fPWAF.FileName = Path.GetFileName(fPWAF.Path);
                 return fPWAF;
             }
             fPWAF.Path = path.Substring(0, dIndex + 1);
-            fPWAF.FileName = Path.GetFileName(fPWAF.Path);
+            fPWAF.FileName = Path.GetFileName(fPWAF.Path.TrimEnd('/'));
             return fPWAF;
         }
 
@@ -3505,6 +3509,8 @@ namespace FilerStudio
             this.tabControl1.Focus();
             tagTabPage.Dispose();
             this.tabControl1.TabPages.Remove(tabPage);
+            // Mono's TabControl does not show the page it selects in place of a removed one.
+            this.tabControl1.SelectedTab.Show();
         }
         #region イベント解除
 
@@ -4267,6 +4273,9 @@ namespace FilerStudio
             if (tabPage != null)
             {
                 TagTabPage tagTabPage = tabPage.Tag as TagTabPage;
+                // Mono raises Selected before it shows the page, and a list reloaded while hidden
+                // loses its column header there; the page is shown first (Windows has shown it).
+                tabPage.Show();
                 // Reloads the thumbnails of the tab just selected. The assignment stores the value
                 // back on itself and passes it on.
                 this.GetImageFileFromFPAWAF(tagTabPage.Fflv3.FilePathWithArchiveFunctionValue = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue);

@@ -944,6 +944,8 @@ namespace FilerStudio
 			{
 				tabTagData.RichTextBox.Dispose();
 				tabControl1.TabPages.Remove(tabPage);
+				// Mono's TabControl does not show the page it selects in place of a removed one.
+				if(tabControl1.SelectedTab != null) tabControl1.SelectedTab.Show();
 				this.SetTitle(tabTagData.FilePathWithArchiveFunction.FileName+" タブを閉じました");
 				// With no tabs left the search dialog is hidden, since it acts on the selected
 				// tab.
@@ -966,6 +968,7 @@ namespace FilerStudio
 						this.SetTitle(tabTagData.FilePathWithArchiveFunction.FileName+" 保存してタブを閉じました");
 						tabTagData.RichTextBox.Dispose();
 						tabControl1.TabPages.Remove(tabPage);
+						if(tabControl1.SelectedTab != null) tabControl1.SelectedTab.Show();
 						if(tabControl1.TabPages.Count == 0)
 						{
 							formReferenceWord.Visible = false;
@@ -978,6 +981,7 @@ namespace FilerStudio
 					this.SetTitle(tabTagData.FilePathWithArchiveFunction.FileName+" 保存せずにタブを閉じました");
 					tabTagData.RichTextBox.Dispose();
 					tabControl1.TabPages.Remove(tabPage);
+					if(tabControl1.SelectedTab != null) tabControl1.SelectedTab.Show();
 					if(tabControl1.TabPages.Count == 0)
 					{
 						formReferenceWord.Visible = false;
