@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
+using FilerStudio;
 using SOLTATOR.CommonClass;
 using SOLTATOR.CommonControl;
 using SOLTATOR.FPWAF;
@@ -152,6 +153,42 @@ namespace Tests
             Assert.True(list.Edit(a, "").CancelEdit);
             Assert.Equal("b", File.ReadAllText(Path.Combine(dir, "b.log")));
             Assert.True(File.Exists(Path.Combine(dir, "c.txt")));
+        }
+
+        // Dragging from the list hands its selected entries over as one FilePathWithArchiveFunctions,
+        // allowing Copy and Move; Form1's お気に入り drop, given them (Form1 cannot load beside the test
+        // runner, which lacks PlainFolder3.ico), appends them. Under Mono a drag started with no button
+        // held asks QueryContinueDrag as the pointer moves, and its Drop drops there.
+        [Fact]
+        public void DragHandsTheSelectedEntriesToTheFavouritesDrop()
+        {
+            using (Form form = new Form())
+            using (Form1 form1 = new Form1())
+            {
+                FileFolderListView3 list = MakeList();
+                list.FilePathWithArchiveFunctionValue = FilePathControl.GetFilePathWithArchiveFunctionFromPath(dir);
+                Item(list, "sub").Selected = true;
+                Item(list, "a.txt").Selected = true;
+                list.AllowDrop = true;
+                form.Controls.Add(list);
+                form.Show();
+                DragEventArgs dropped = null;
+                list.DragEnter += (s, e) => e.Effect = e.AllowedEffect;
+                list.DragDrop += (s, e) => dropped = e;
+                list.QueryContinueDrag += (s, e) => e.Action = DragAction.Drop;
+                list.BeginInvoke(new MethodInvoker(() => Cursor.Position = list.PointToScreen(new System.Drawing.Point(20, 20))));
+                list.BeginInvoke(new MethodInvoker(() => Cursor.Position = list.PointToScreen(new System.Drawing.Point(30, 30))));
+                typeof(ListView).GetMethod("OnItemDrag", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { new ItemDragEventArgs(MouseButtons.Left, list.Items[0]) });
+                Application.DoEvents();
+                Assert.Equal(DragDropEffects.Copy | DragDropEffects.Move, dropped.AllowedEffect);
+
+                form1.favorite = new FilePathWithArchiveFunctions();
+                EventHandler renewal = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form1, "RenewalFavoriteFunc");
+                Form1.RenewalFavorite += renewal;
+                typeof(Form1).GetMethod("fileFolderListView21_DragDrop_1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form1, new object[] { null, dropped });
+                Form1.RenewalFavorite -= renewal;
+                Assert.Equal(new[] { "a.txt", "sub" }, form1.favorite.Cast<FilePathWithArchiveFunction>().Select(f => f.FileName).OrderBy(t => t).ToArray());
+            }
         }
 
         [Fact]

@@ -272,6 +272,18 @@ namespace SOLTATOR.CommonControl{
 			base.OnAfterLabelEdit(e);
 		}
 
+		/// <summary>
+		/// 選んだ項目をFilePathWithArchiveFunctionsにしてドラッグする（お気に入り・エディタのドロップが受け取る）
+		/// </summary>
+		protected override void OnItemDrag(ItemDragEventArgs e){
+			base.OnItemDrag(e);
+			FilePathWithArchiveFunctions fPWAFs=new FilePathWithArchiveFunctions();
+			foreach(ListViewItem item in this.SelectedItems){
+				fPWAFs.AppendFilePathWithArchiveFunction(item.Tag as FilePathWithArchiveFunction);
+			}
+			this.DoDragDrop(fPWAFs,DragDropEffects.Copy|DragDropEffects.Move);
+		}
+
 		protected override void Dispose(bool disposing){
 			if(disposing){
 				fileSystemWatcher.Dispose();
