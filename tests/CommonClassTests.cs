@@ -46,58 +46,37 @@ namespace Tests
             Assert.Equal(new object[] { 5, 4, 3, 2, 1 }, list.ToArray());
         }
 
+        // Japanese names reach the shell stand-in whole; a copy into its own folder gets the shell's
+        // new name and leaves the original as it was.
         [Fact]
         public void SHFileOperationCopiesMovesAndDeletesFilesAndFolders()
         {
             string root = Path.Combine(Path.GetTempPath(), "shfo" + Guid.NewGuid().ToString("N"));
             string from = Path.Combine(root, "from"), to = Path.Combine(root, "to");
-            Directory.CreateDirectory(Path.Combine(from, "sub"));
+            Directory.CreateDirectory(Path.Combine(from, "サブ"));
             Directory.CreateDirectory(to);
-            File.WriteAllText(Path.Combine(from, "a.txt"), "a");
-            File.WriteAllText(Path.Combine(from, "sub", "b.txt"), "b");
+            File.WriteAllText(Path.Combine(from, "画像 a.txt"), "a");
+            File.WriteAllText(Path.Combine(from, "サブ", "b.txt"), "b");
             try
             {
-                string[] paths = { Path.Combine(from, "a.txt"), Path.Combine(from, "sub") };
+                string[] paths = { Path.Combine(from, "画像 a.txt"), Path.Combine(from, "サブ") };
                 StaticFunctions.SHFileOperation(IntPtr.Zero, paths, to, SHFileOperationFlag.FO_COPY);
-                Assert.Equal("b", File.ReadAllText(Path.Combine(to, "sub", "b.txt")));
+                Assert.Equal("b", File.ReadAllText(Path.Combine(to, "サブ", "b.txt")));
                 Assert.True(File.Exists(paths[0]));
+
+                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { paths[0] }, from, SHFileOperationFlag.FO_COPY);
+                Assert.Equal("a", File.ReadAllText(paths[0]));
+                Assert.Equal("a", File.ReadAllText(Path.Combine(from, "画像 a - コピー.txt")));
 
                 string moved = Path.Combine(root, "moved");
                 Directory.CreateDirectory(moved);
                 StaticFunctions.SHFileOperation(IntPtr.Zero, paths, moved, SHFileOperationFlag.FO_MOVE);
-                Assert.Equal("a", File.ReadAllText(Path.Combine(moved, "a.txt")));
-                Assert.True(File.Exists(Path.Combine(moved, "sub", "b.txt")));
+                Assert.Equal("a", File.ReadAllText(Path.Combine(moved, "画像 a.txt")));
+                Assert.True(File.Exists(Path.Combine(moved, "サブ", "b.txt")));
                 Assert.False(Directory.Exists(paths[1]));
 
-                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(moved, "a.txt"), Path.Combine(moved, "sub") }, "", SHFileOperationFlag.FO_DELETE);
+                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(moved, "画像 a.txt"), Path.Combine(moved, "サブ") }, "", SHFileOperationFlag.FO_DELETE);
                 Assert.Empty(Directory.GetFileSystemEntries(moved));
-            }
-            finally
-            {
-                Directory.Delete(root, true);
-            }
-        }
-
-        // Japanese names reach the shell stand-in whole; a copy pasted into its own folder gets
-        // the shell's new name and leaves the original as it was.
-        [Fact]
-        public void SHFileOperationCopiesJapaneseNamesAndACopyIntoItsOwnFolder()
-        {
-            string root = Path.Combine(Path.GetTempPath(), "shfo" + Guid.NewGuid().ToString("N"));
-            string from = Path.Combine(root, "from"), to = Path.Combine(root, "to");
-            Directory.CreateDirectory(Path.Combine(from, "サブ"));
-            Directory.CreateDirectory(to);
-            File.WriteAllText(Path.Combine(from, "a.txt"), "a");
-            File.WriteAllText(Path.Combine(from, "画像 b.txt"), "b");
-            try
-            {
-                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(from, "画像 b.txt"), Path.Combine(from, "サブ") }, to, SHFileOperationFlag.FO_COPY);
-                Assert.Equal("b", File.ReadAllText(Path.Combine(to, "画像 b.txt")));
-                Assert.True(Directory.Exists(Path.Combine(to, "サブ")));
-
-                StaticFunctions.SHFileOperation(IntPtr.Zero, new[] { Path.Combine(from, "a.txt") }, from, SHFileOperationFlag.FO_COPY);
-                Assert.Equal("a", File.ReadAllText(Path.Combine(from, "a.txt")));
-                Assert.Equal("a", File.ReadAllText(Path.Combine(from, "a - コピー.txt")));
             }
             finally
             {

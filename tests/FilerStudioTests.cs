@@ -128,7 +128,8 @@ namespace Tests
         }
 
         // 検索と置換: the dialog's buttons drive the editor's replace on the file opened in a tab
-        // (as "タブ式テキストエディターに送る" opens it); "大文字と小文字を区別する" feeds IgnoreCase.
+        // (as "タブ式テキストエディターに送る" opens it); "大文字と小文字を区別する" feeds IgnoreCase;
+        // すべて置換 after 検索 has selected the first match still replaces that one.
         [Fact]
         public void ReplaceAllThroughTheSearchDialogHonoursMatchCase()
         {
@@ -142,42 +143,20 @@ namespace Tests
                 RichTextBox richTextBox = Find<RichTextBox>(editor);
                 Assert.Equal("abc ABC Abc abc", richTextBox.Text);
 
+                formReferenceWord.ReferencePushed += new EventHandler(editor.Reference);
                 formReferenceWord.AllSubstitutionPushed += new EventHandler(editor.AllSubstitution);
                 formReferenceWord.Show();
                 formReferenceWord.Controls["textBoxReferenceWord"].Text = "abc";
                 formReferenceWord.Controls["textBoxSubstitution"].Text = "x";
                 ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = true;
+                ((Button)formReferenceWord.Controls["buttonReference"]).PerformClick();
+                Assert.Equal(3, richTextBox.SelectionLength);
                 ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
                 Assert.Equal("x ABC Abc x", richTextBox.Text);
 
                 ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = false;
                 ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
                 Assert.Equal("x x x x", richTextBox.Text);
-            }
-        }
-
-        // 検索 selects the first match; すべて置換 after it still replaces every match, the first included.
-        [Fact]
-        public void ReplaceAllAfterSearchReplacesTheFirstMatchToo()
-        {
-            string file = Path.Combine(dir, "a.txt");
-            File.WriteAllText(file, "apple x apple");
-            using (FormTreeViewTextEditor editor = new FormTreeViewTextEditor())
-            using (FormReferenceWord formReferenceWord = new FormReferenceWord())
-            {
-                editor.FormTreeViewTextEditorSettingValue = new FormTreeViewTextEditor.FormTreeViewTextEditorSetting();
-                editor.AddTabPage(FilePathControl.GetFilePathWithArchiveFunctionFromPath(file));
-                RichTextBox richTextBox = Find<RichTextBox>(editor);
-
-                formReferenceWord.ReferencePushed += new EventHandler(editor.Reference);
-                formReferenceWord.AllSubstitutionPushed += new EventHandler(editor.AllSubstitution);
-                formReferenceWord.Show();
-                formReferenceWord.Controls["textBoxReferenceWord"].Text = "apple";
-                formReferenceWord.Controls["textBoxSubstitution"].Text = "pear";
-                ((Button)formReferenceWord.Controls["buttonReference"]).PerformClick();
-                Assert.Equal(5, richTextBox.SelectionLength);
-                ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
-                Assert.Equal("pear x pear", richTextBox.Text);
             }
         }
 
