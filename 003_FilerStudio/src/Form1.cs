@@ -3810,6 +3810,7 @@ namespace FilerStudio
             }
             TagTabPage tagTabPage = this.GetActiveTagTabPage();
             if (tagTabPage == null) return;
+            if (tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.LibraryPath != null) return;
             if (tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.TTFACCFileType != TTFACCFileType.FolderType) return;
 
             string toFileDirectoryPath = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Path;
