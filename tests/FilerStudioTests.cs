@@ -121,6 +121,8 @@ namespace Tests
                 page.Tag = ttp;
                 form1.TabControl.TabPages.Add(page);
                 StaticFunctions.FileCopyCut(2, new string[] { Path.Combine(from, "a.txt") });
+                // The shell reads the drop effect as a four-byte value.
+                Assert.Equal(new byte[] { 2, 0, 0, 0 }, ((MemoryStream)Clipboard.GetDataObject().GetData("Preferred DropEffect")).ToArray());
                 typeof(Form1).GetMethod("toolStripMenuItem8_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form1, new object[] { null, null });
             }
             Assert.True(File.Exists(Path.Combine(to, "a.txt")));

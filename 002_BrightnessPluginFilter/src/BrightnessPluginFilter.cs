@@ -101,6 +101,7 @@ namespace BrightnessPluginFilter {
 
 		public override void Dispose() {
 			form1.Close();
+			form1.Dispose();
 		}
 
 		public override void Init() {

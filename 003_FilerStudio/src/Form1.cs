@@ -3196,7 +3196,7 @@ namespace FilerStudio
             DataObject data = new DataObject();
             data.SetData(typeof(FilePathWithArchiveFunctions), fPWAFs);
             MemoryStream mem = new MemoryStream();
-            mem.WriteByte(1);
+            mem.Write(BitConverter.GetBytes(1), 0, 4);
             data.SetData("Preferred DropEffect", mem);
             Clipboard.SetDataObject(data);
         }

@@ -37,6 +37,7 @@ namespace SaturationPluginFilter
             // hScrollBar1
             // 
             this.hScrollBar1.Location = new System.Drawing.Point(0, 0);
+            this.hScrollBar1.Maximum = 109;
             this.hScrollBar1.Minimum = -100;
             this.hScrollBar1.Name = "hScrollBar1";
             this.hScrollBar1.Size = new System.Drawing.Size(200, 16);

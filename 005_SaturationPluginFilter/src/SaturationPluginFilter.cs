@@ -117,6 +117,7 @@ namespace SaturationPluginFilter
 		public override void Dispose()
 		{
 			this.form1.Close();
+			this.form1.Dispose();
 		}
 
 		public override void Init()

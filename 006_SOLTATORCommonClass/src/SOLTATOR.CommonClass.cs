@@ -248,10 +248,9 @@ namespace SOLTATOR.CommonClass{
 			// The false argument stops automatic conversion of the FileDrop data to other formats.
 			data.SetData(DataFormats.FileDrop,false,filePaths);
 			MemoryStream stream=new MemoryStream();
-			stream.WriteByte((byte)DragEffectFlag);
-			// The "Preferred DropEffect" format carries the drag-effect flag as a single byte,
-			// which tells the paste target whether the files were copied or cut. Only the low byte
-			// of DragEffectFlag is written.
+			stream.Write(BitConverter.GetBytes(DragEffectFlag),0,4);
+			// The "Preferred DropEffect" format carries the drag-effect flag as a four-byte value,
+			// which tells the paste target whether the files were copied or cut.
 			data.SetData("Preferred DropEffect",stream);
 			Clipboard.SetDataObject(data);
 		}
@@ -419,7 +418,7 @@ namespace SOLTATOR.CommonClass{
 			// Both buffers are ANSI and taken from CoTaskMem, so they are freed right after the
 			// call returns.
 			lpFileOp.pfrom=Marshal.StringToCoTaskMemAnsi(fromString);
-			lpFileOp.pto=Marshal.StringToCoTaskMemAnsi(toString);
+			lpFileOp.pto=Marshal.StringToCoTaskMemAnsi(toString+'\0');
 			WindowsAPI.SHFileOperation(ref lpFileOp);
 			Marshal.FreeCoTaskMem(lpFileOp.pfrom);
 			Marshal.FreeCoTaskMem(lpFileOp.pto);
