@@ -128,22 +128,26 @@ namespace Tests
         }
 
         // 検索と置換: the dialog's buttons drive the editor's replace on the file opened in a tab
-        // (as "タブ式テキストエディターに送る" opens it); "大文字と小文字を区別する" feeds IgnoreCase;
-        // すべて置換 after 検索 has selected the first match still replaces that one.
+        // (as "タブ式テキストエディターに送る" opens it); "大文字と小文字を区別する" feeds IgnoreCase,
+        // its opposite; すべて置換 after 検索 has selected the first match still replaces that one and
+        // one right after a replaced one; 置換 with 正規表現 off takes the word as plain text.
         [Fact]
         public void ReplaceAllThroughTheSearchDialogHonoursMatchCase()
         {
             string file = Path.Combine(dir, "a.txt");
-            File.WriteAllText(file, "abc ABC Abc abc");
+            File.WriteAllText(file, "abc ABC Abc abcabc");
             using (FormTreeViewTextEditor editor = new FormTreeViewTextEditor())
             using (FormReferenceWord formReferenceWord = new FormReferenceWord())
             {
                 editor.FormTreeViewTextEditorSettingValue = new FormTreeViewTextEditor.FormTreeViewTextEditorSetting();
                 editor.AddTabPage(FilePathControl.GetFilePathWithArchiveFunctionFromPath(file));
                 RichTextBox richTextBox = Find<RichTextBox>(editor);
-                Assert.Equal("abc ABC Abc abc", richTextBox.Text);
+                Assert.Equal("abc ABC Abc abcabc", richTextBox.Text);
+                Assert.True(editor.ReferenceSelectWord(richTextBox, "ABC", false, true, false));
+                Assert.Equal(0, richTextBox.SelectionStart);
 
                 formReferenceWord.ReferencePushed += new EventHandler(editor.Reference);
+                formReferenceWord.SubstitutionPushed += new EventHandler(editor.Substitution);
                 formReferenceWord.AllSubstitutionPushed += new EventHandler(editor.AllSubstitution);
                 formReferenceWord.Show();
                 formReferenceWord.Controls["textBoxReferenceWord"].Text = "abc";
@@ -152,11 +156,18 @@ namespace Tests
                 ((Button)formReferenceWord.Controls["buttonReference"]).PerformClick();
                 Assert.Equal(3, richTextBox.SelectionLength);
                 ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
-                Assert.Equal("x ABC Abc x", richTextBox.Text);
+                Assert.Equal("x ABC Abc xx", richTextBox.Text);
 
                 ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = false;
                 ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
-                Assert.Equal("x x x x", richTextBox.Text);
+                Assert.Equal("x x x xx", richTextBox.Text);
+
+                richTextBox.Text = "ab a.";
+                richTextBox.Select(0, 2);
+                formReferenceWord.Controls["textBoxReferenceWord"].Text = "a.";
+                ((Button)formReferenceWord.Controls["buttonSubstitution"]).PerformClick();
+                ((Button)formReferenceWord.Controls["buttonSubstitution"]).PerformClick();
+                Assert.Equal("ab x", richTextBox.Text);
             }
         }
 

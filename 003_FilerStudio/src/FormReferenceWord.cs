@@ -49,11 +49,11 @@ namespace FilerStudio
         }
 
         /// <summary>
-        /// エディターは true のとき大文字と小文字を区別して探すので、「大文字と小文字を区別する」の欄がこれになる。
+        /// true のときエディターは大文字と小文字を区別せずに探すので、「大文字と小文字を区別する」の欄の逆になる。
         /// </summary>
         public bool IgnoreCase
         {
-            get { return this.checkBoxIgnoreCase.Checked; }
+            get { return !this.checkBoxIgnoreCase.Checked; }
         }
 
         public bool ReferenceRightToLeft

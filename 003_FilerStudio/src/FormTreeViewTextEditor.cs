@@ -1001,8 +1001,14 @@ namespace FilerStudio
 				path , false , Encoding.GetEncoding( encodingType ));
 			// 改行コードの入れ替え
 			saveText = saveText.Replace("\n" , "\r\n");
-			sw.Write( saveText );					
-			sw.Close( );
+			try
+			{
+				sw.Write( saveText );					
+			}
+			finally
+			{
+				sw.Close( );
+			}
 			// Lets waiting window messages run after the write.
 			System.Windows.Forms.Application.DoEvents();
 		}
@@ -1048,9 +1054,10 @@ namespace FilerStudio
 			{
 				if(fPWAF.LibraryPath == null)
 				{
-					StreamReader sr = new StreamReader(fPWAF.Path,Encoding.GetEncoding( encodingType ) ); 
-					loadText = sr.ReadToEnd( ); 
-					sr.Close( );
+					using(StreamReader sr = new StreamReader(fPWAF.Path,Encoding.GetEncoding( encodingType ) ))
+					{
+						loadText = sr.ReadToEnd( ); 
+					}
 				}
 				else
 				{
@@ -1236,10 +1243,13 @@ namespace FilerStudio
 				string  substitution  = formReferenceWord.Substitution;
 
 				System.Windows.Forms.RichTextBox richTextBox = tabTagData.RichTextBox;
-				// MakeRegex gets the word without Regex.Escape, so here it is always read as a
-				// pattern whatever RegBool holds; an invalid pattern gives null after a message
-				// box.
+				// MakeRegex escapes the word unless RegBool is set; an invalid pattern gives null
+				// after a message box.
 				Regex regex = MakeRegex(referenceWord,formReferenceWord.RegBool,formReferenceWord.IgnoreCase,formReferenceWord.ReferenceRightToLeft);
+				if(regex == null)
+				{
+					return;
+				}
 
 
 				Match m; // m 見つかった文字データ 
@@ -1290,10 +1300,10 @@ namespace FilerStudio
 			{
 				count++;
 				richTextBox.SelectedText = substitution;
-				// The caret moves one past the inserted text before the next search; each found
-				// match is replaced and counted once. Select keeps the length 0 (Mono's
-				// SelectionStart setter brings back the replaced match's length).
-				richTextBox.Select(richTextBox.SelectionStart+1,0);
+				// The next search starts right after the inserted text, so a match directly after
+				// it is found too; each found match is replaced and counted once. Select keeps the
+				// length 0 (Mono's SelectionStart setter brings back the replaced match's length).
+				richTextBox.Select(richTextBox.SelectionStart,0);
 			}
 			SetTitle(count+"回置換しました");
 		}
@@ -1352,9 +1362,8 @@ namespace FilerStudio
 				case true:
 					try // 検索文字列の作成
 					{
-						// When ignoreCase is true the regex is built without IgnoreCase, and when
-						// false it is built with it; callers get this mapping for the flag.
-						if(ignoreCase == true)
+						// The regex is built with IgnoreCase only when ignoreCase is true.
+						if(ignoreCase == false)
 						{
 							regex = new System.Text.RegularExpressions.Regex(referenceWord,
 								System.Text.RegularExpressions.RegexOptions.Compiled|System.Text.RegularExpressions.RegexOptions.RightToLeft );
@@ -1387,7 +1396,7 @@ namespace FilerStudio
 					
 					try // 検索文字列の作成
 					{
-						if(ignoreCase == true)
+						if(ignoreCase == false)
 						{
 							regex = new System.Text.RegularExpressions.Regex(referenceWord,
 								System.Text.RegularExpressions.RegexOptions.Compiled);
@@ -1439,6 +1448,11 @@ namespace FilerStudio
 
 		public System.Text.RegularExpressions.Regex MakeRegex(string referenceWord,bool regBool,bool ignoreCase,bool rightToLeft)
 		{
+			if(regBool == false) // 正規表現しないなら文字の正規表現用にエスケープにする
+			{
+				referenceWord = System.Text.RegularExpressions.Regex.Escape(referenceWord);
+			}
+
 			System.Text.RegularExpressions.Regex regex;
 
 			switch(rightToLeft)
@@ -1447,8 +1461,8 @@ namespace FilerStudio
 					try // 検索文字列の作成
 					{
 						// The ignoreCase flag maps to the options the same way as in
-						// ReferenceSelectWord: true builds without IgnoreCase.
-						if(ignoreCase == true)
+						// ReferenceSelectWord: true builds with IgnoreCase.
+						if(ignoreCase == false)
 						{
 							regex = new System.Text.RegularExpressions.Regex(referenceWord,
 								System.Text.RegularExpressions.RegexOptions.Compiled|System.Text.RegularExpressions.RegexOptions.RightToLeft );
@@ -1470,7 +1484,7 @@ namespace FilerStudio
 					
 					try // 検索文字列の作成
 					{
-						if(ignoreCase == true)
+						if(ignoreCase == false)
 						{
 							regex = new System.Text.RegularExpressions.Regex(referenceWord,
 								System.Text.RegularExpressions.RegexOptions.Compiled);
