@@ -1299,11 +1299,18 @@ namespace FilerStudio
 			while (Reference(formReferenceWord,false)== true)
 			{
 				count++;
+				int length = richTextBox.SelectionLength;
 				richTextBox.SelectedText = substitution;
 				// The next search starts right after the inserted text, so a match directly after
-				// it is found too; each found match is replaced and counted once. Select keeps the
-				// length 0 (Mono's SelectionStart setter brings back the replaced match's length).
-				richTextBox.Select(richTextBox.SelectionStart,0);
+				// it is found too; each found match is replaced and counted once. After an empty
+				// match it starts one further, so that match is not found again, and the end of
+				// the text ends it. Select keeps the length 0 (Mono's SelectionStart setter brings
+				// back the replaced match's length).
+				if(length == 0 && richTextBox.SelectionStart >= richTextBox.TextLength)
+				{
+					break;
+				}
+				richTextBox.Select(richTextBox.SelectionStart+(length == 0 ? 1 : 0),0);
 			}
 			SetTitle(count+"回置換しました");
 		}
