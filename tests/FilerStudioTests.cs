@@ -223,5 +223,44 @@ namespace Tests
                 Assert.Equal(150, editor.FormTreeViewTextEditorSettingValue.TreeViewHeight);
             }
         }
+
+        // サムネイル: every filer window listens to the one shared ImageControl; a batch one window
+        // asked for fills that window's cell, and another window showing a picture keeps its own.
+        [Fact]
+        public void ThumbnailBatchFillsOnlyTheWindowThatAskedForIt()
+        {
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(8, 8)) bitmap.Save(Path.Combine(dir, "a.png"));
+            ImageControl imageControl = new ImageControl();
+            imageControl.ImageControlSettingValue = new ImageControl.ImageControlSetting();
+            imageControl.SusieCenterControl = new SOLTATOR.SusieControl.SusieCenterControl();
+            Form1[] forms = { new Form1(), new Form1() };
+            Form1.PictureBoxTextBox[] cells = new Form1.PictureBoxTextBox[2];
+            Form1.TagTabPage[] tabs = new Form1.TagTabPage[2];
+            for (int i = 0; i < 2; i++)
+            {
+                forms[i].ImageControl = imageControl;
+                tabs[i] = new Form1.TagTabPage();
+                tabs[i].Fflv3 = new SOLTATOR.CommonControl.FileFolderListView3();
+                tabs[i].VScrollBar1 = new VScrollBar();
+                tabs[i].FilePathWithArchiveFunctions.AppendFilePathWithArchiveFunction(FilePathControl.GetFilePathWithArchiveFunctionFromPath(Path.Combine(dir, "a.png")));
+                cells[i] = new Form1.PictureBoxTextBox();
+                cells[i].PictureBox = new PictureBox();
+                cells[i].TextBox = new TextBox();
+                tabs[i].PictureBoxTextBoxs.Add(cells[i]);
+                TabPage page = new TabPage();
+                page.Tag = tabs[i];
+                forms[i].TabControl.TabPages.Add(page);
+                Assert.NotEqual(IntPtr.Zero, forms[i].Handle);
+                // As Form1_Load does.
+                imageControl.EndThread += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), forms[i], "EndThread");
+            }
+            ManualResetEvent end = new ManualResetEvent(false);
+            imageControl.EndThread += delegate { end.Set(); };
+            typeof(Form1).GetMethod("PictureBoxsSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(forms[0], new object[] { 0, tabs[0] });
+            for (int t = 0; t < 1000 && !end.WaitOne(10); t++) Application.DoEvents();
+            Assert.NotNull(cells[0].Image);
+            Assert.Null(cells[1].Image);
+            foreach (Form1 form in forms) form.Dispose();
+        }
     }
 }

@@ -438,6 +438,8 @@ namespace FilerStudio
                     // disposal.
                     if (pb.Image != null) pb.Image.Dispose();
                 }
+                // The up button's icon was loaded for this tab alone.
+                this.Button.Image.Dispose();
                 this.Fflv3.Dispose();
                 this.VScrollBar1.Dispose();
                 this.TabPage.Dispose();
@@ -1982,6 +1984,7 @@ namespace FilerStudio
                     ttp.Panel2.Controls.Remove(pb.TextBox);
                     pb.TextBox.Dispose();
                 }
+                if (pb.Image != null) pb.Image.Dispose();
             }
 
             Size sz = ttp.Panel2.ClientSize;
@@ -2133,6 +2136,7 @@ namespace FilerStudio
                 // The scroll position the request was made for, so EndThread can tell whether the
                 // user scrolled while it was loading.
                 gimta.TAG = (object)tagTabPage.VScrollBar1.Value;
+                gimta.Owner = this;
                 this.GetPictureThreadNum++;
                 this.imageControl.SetImagesFromMultThreads(gimta);
                 return;
@@ -2151,10 +2155,12 @@ namespace FilerStudio
         #region 画像ファイルをpictureBoxに挿入するイベント
         /// <summary>
         /// Called by ImageControl when a thumbnail batch finishes, possibly on a worker thread, so
-        /// it re-enters itself on the UI thread.
+        /// it re-enters itself on the UI thread. The ImageControl is shared by every window, so a
+        /// batch another window asked for is left to that window.
         /// </summary>
         private void EndThread(object o, EventArgs e)
         {
+            if (((GetImagesFromMultThreadsArgument)o).Owner != this) return;
             if (this.InvokeRequired)
             {
                 this.Invoke(new EventHandler(this.EndThread), new object[] { o, e });
@@ -2165,13 +2171,19 @@ namespace FilerStudio
                 GetImagesFromMultThreadsArgument gimta = o as GetImagesFromMultThreadsArgument;
 
 
-                // Older requests still running: only the last one to finish fills the grid.
-                if (this.GetPictureThreadNum > 0) return;
+                // Older requests still running: only the last one to finish fills the grid, and
+                // this one's images are freed.
+                if (this.GetPictureThreadNum > 0)
+                {
+                    foreach (Image image in gimta.Images) if (image != null) image.Dispose();
+                    return;
+                }
                 TagTabPage ttp = this.GetActiveTagTabPage();
                 // The scroll bar moved since the request was made, so the loaded images are
-                // discarded and the current page is requested instead.
+                // freed and the current page is requested instead.
                 if ((int)gimta.TAG != ttp.VScrollBar1.Value)
                 {
+                    foreach (Image image in gimta.Images) if (image != null) image.Dispose();
                     this.PictureBoxsSet(ttp.VScrollBar1.Value, ttp);                    
                     return;
                 }
@@ -2338,7 +2350,7 @@ namespace FilerStudio
 
             if (image == null)
             {
-                g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Black), 0, 0, pictureBox.Width, pictureBox.Height);
+                g.FillRectangle(System.Drawing.Brushes.Black, 0, 0, pictureBox.Width, pictureBox.Height);
                 return;
             }
 
@@ -2386,7 +2398,7 @@ namespace FilerStudio
 
         
 
-            g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Black), 0, 0, pictureBox.Width, pictureBox.Height);
+            g.FillRectangle(System.Drawing.Brushes.Black, 0, 0, pictureBox.Width, pictureBox.Height);
             g.DrawImage(image, poins, strptb, GraphicsUnit.Pixel);
 
         }
@@ -3519,13 +3531,14 @@ namespace FilerStudio
         #region イベント解除
 
         /// <summary>
-        /// Detaches from the shared folder calculator and the static favourites event, so a closed
-        /// window is no longer called.
+        /// Detaches from the shared folder calculator, the shared image control and the static
+        /// favourites event, so a closed window is no longer called.
         /// </summary>
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             this.folderSizeCalc.CalculateStart -= new EventHandler(CalculateStart);
             this.folderSizeCalc.CalculateEnd -= new EventHandler(CalculateEnd);
+            this.imageControl.EndThread -= new EventHandler(EndThread);
             Form1.RenewalFavorite -= new EventHandler(this.RenewalFavoriteFunc);
         }
 

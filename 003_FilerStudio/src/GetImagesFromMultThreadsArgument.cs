@@ -14,5 +14,9 @@ namespace FilerStudio
         public bool ImageRatioFlag;
         public Image[] Images;
         public object TAG;
+        /// <summary>
+        /// 依頼したウインドウ。ImageControl は全ウインドウで共有なので、EndThread は自分の依頼だけを受け取る。
+        /// </summary>
+        public object Owner;
     }
 }

@@ -212,8 +212,16 @@ namespace FilerStudio
 
         // A single Read call is expected to fill the whole buffer; the length is cast to int, so
         // files of 2 GB or more do not fit.
-        ims.ImageByte = new byte[stream.Length];
-        stream.Read(ims.ImageByte, 0, (int)stream.Length);
+        try
+        {
+          ims.ImageByte = new byte[stream.Length];
+          stream.Read(ims.ImageByte, 0, (int)stream.Length);
+        }
+        catch
+        {
+          stream.Close();
+          throw;
+        }
         lock (lockImageSets)
         {
           ImageSets.Enqueue(ims);
@@ -478,18 +486,17 @@ namespace FilerStudio
     public void SetImagesFromMultThreads(GetImagesFromMultThreadsArgument getImagesFromMultThreadsArgument)
     {
       // The head of the queue is the batch in progress, so only an empty queue starts work at
-      // once; later batches wait until the running one finishes and starts them.
-      if (PictureThreadQueue.Count == 0)
+      // once; later batches wait until the running one finishes and starts them. The check and
+      // the enqueue are one step under the lock, so a finishing worker cannot empty the queue
+      // between them.
+      lock (lockPictureThreadQueue)
       {
-        lock (lockPictureThreadQueue)
+        if (PictureThreadQueue.Count == 0)
         {
           PictureThreadQueue.Enqueue(getImagesFromMultThreadsArgument);
+          StartImagesFromMultThreads(getImagesFromMultThreadsArgument);
         }
-        StartImagesFromMultThreads(getImagesFromMultThreadsArgument);
-      }
-      else
-      {
-        lock (lockPictureThreadQueue)
+        else
         {
           PictureThreadQueue.Enqueue(getImagesFromMultThreadsArgument);
         }
@@ -564,35 +571,41 @@ namespace FilerStudio
         }
         // Trims the thumbnail cache to its configured count, oldest first, and disposes each
         // evicted bitmap, so callers must hold only clones of cached previews.
-        for (; ImagePreviewSets.Count > imageControlSetting.MaxImagePreviewBufferNumber; )
+        lock (lockImagePreviewSets)
         {
-          ImagePreviewSet ims2 = (ImagePreviewSet)ImagePreviewSets.Dequeue();
-          ims2.PreviewImage.Dispose();
+          for (; ImagePreviewSets.Count > imageControlSetting.MaxImagePreviewBufferNumber; )
+          {
+            ImagePreviewSet ims2 = (ImagePreviewSet)ImagePreviewSets.Dequeue();
+            ims2.PreviewImage.Dispose();
+          }
         }
         int pictureThreadQueueCount = 0;
+        GetImagesFromMultThreadsArgument dequeueImageThreadsArgument0;
+        // The count is read and the finished batch taken off the head of the queue under one lock,
+        // so a batch added just after finds the queue as this leaves it and is started either here
+        // or by SetImagesFromMultThreads. When more were waiting, the finished one is reported and
+        // the next one started in place. The lock is not held while reporting, as EndThread may
+        // add a batch.
         lock (lockPictureThreadQueue)
         {
           pictureThreadQueueCount = PictureThreadQueue.Count;
+          dequeueImageThreadsArgument0 = PictureThreadQueue.Dequeue();
         }
-        // The finished batch is still at the head of the queue; when more than one is waiting, it
-        // is reported and the next one is started in place, without going through
-        // SetImagesFromMultThreads again.
         if (1 < pictureThreadQueueCount)
         {
-          GetImagesFromMultThreadsArgument dequeueImageThreadsArgument0;
-          dequeueImageThreadsArgument0 = PictureThreadQueue.Dequeue();
           if (EndThread != null)
           {
             EndThread(dequeueImageThreadsArgument0, null);
           }
           GetImagesFromMultThreadsArgument peekImageThreadsArgument;
-          peekImageThreadsArgument = PictureThreadQueue.Peek();
+          lock (lockPictureThreadQueue)
+          {
+            peekImageThreadsArgument = PictureThreadQueue.Peek();
+          }
           StartImagesFromMultThreads(peekImageThreadsArgument);
         }
         else
         {
-          GetImagesFromMultThreadsArgument dequeueImageThreadsArgument0;
-          dequeueImageThreadsArgument0 = PictureThreadQueue.Dequeue();
           if (EndThread != null)
           {
             EndThread(dequeueImageThreadsArgument0, null);
@@ -605,11 +618,15 @@ namespace FilerStudio
 
     #region バッファの管理
     /// <summary>
-    /// Clears without disposing the cached bitmaps.
+    /// Clears without disposing the cached bitmaps. Takes the lock the workers hold while they
+    /// search or trim the cache.
     /// </summary>
     public void ImagePreviewCacheClear()
     {
-      ImagePreviewSets.Clear();
+      lock (lockImagePreviewSets)
+      {
+        ImagePreviewSets.Clear();
+      }
     }
     #endregion
 
