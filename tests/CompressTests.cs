@@ -46,15 +46,19 @@ namespace Tests
             return Encoding.UTF8.GetString(imageControl.GetImageSetNotExistMake(f).ImageByte);
         }
 
+        // With the LZH self-extract setting, the self-extracting step fails here (stubs/) and the
+        // .lzh is kept.
         [Theory]
-        [InlineData(CompressSetting.CompressionType.ZIP, "zip")]
-        [InlineData(CompressSetting.CompressionType.LZH, "lzh")]
-        [InlineData(CompressSetting.CompressionType.ZIP7, "7z")]
-        public void Compression3MakesArchiveThatReadsBackAndThaws(CompressSetting.CompressionType type, string ext)
+        [InlineData(CompressSetting.CompressionType.ZIP, "zip", false)]
+        [InlineData(CompressSetting.CompressionType.LZH, "lzh", false)]
+        [InlineData(CompressSetting.CompressionType.LZH, "lzh", true)]
+        [InlineData(CompressSetting.CompressionType.ZIP7, "7z", false)]
+        public void Compression3MakesArchiveThatReadsBackAndThaws(CompressSetting.CompressionType type, string ext, bool lhaSelfThaw)
         {
             string dir = MakeFolder();
             CompressSetting setting = new CompressSetting();
             setting.CompressionTypeValue = type;
+            setting.LhaCompressSettingValue.LhaSelfThawFlag = lhaSelfThaw;
             string[] paths = { Path.Combine(dir, "a.txt"), Path.Combine(dir, "b[1].txt"), Path.Combine(dir, "sub"), Path.Combine(dir, "日本語.txt") };
             new Form1().Compression3(IntPtr.Zero, paths, setting, dir, "out");
 

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Text;
+using System.Windows.Forms;
 using FilerStudio;
 using SOLTATOR.CommonClass;
 using SOLTATOR.FPWAF;
@@ -123,28 +125,41 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(to, "d", "b.jpg")));
         }
 
-        // Form1's お気に入りの削除 removes from the favourites inside its own foreach over them.
+        // Form1's お気に入りの削除 with p2 and the second p0 selected: p0 was dropped twice, so it is in
+        // the favourites twice, and only one of them goes.
         [Fact]
-        public void RemovingInsideForeachRemovesTheSelectedEntry()
+        public void DeletingFavouritesRemovesOnlyTheSelectedEntries()
         {
-            FilePathWithArchiveFunctions favorite = new FilePathWithArchiveFunctions();
             FilePathWithArchiveFunction[] items = new FilePathWithArchiveFunction[3];
             for (int i = 0; i < 3; i++)
             {
                 items[i] = new FilePathWithArchiveFunction();
                 items[i].Path = "p" + i;
-                favorite.AppendFilePathWithArchiveFunction(items[i]);
             }
-            foreach (FilePathWithArchiveFunction nfpwaf in new[] { items[0], items[2] })
+            using (Form1 form1 = new Form1())
             {
-                foreach (FilePathWithArchiveFunction fpwaf in favorite)
+                form1.favorite = new FilePathWithArchiveFunctions();
+                ListView listView = (ListView)typeof(Form1).GetField("fileFolderListView21", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form1);
+                // Mono's ListView gives its selected items only once it has a handle.
+                Assert.NotEqual(IntPtr.Zero, listView.Handle);
+                foreach (int i in new[] { 0, 1, 2, 0 })
                 {
-                    if (nfpwaf == fpwaf)
-                        favorite.Remove(nfpwaf);
+                    form1.favorite.AppendFilePathWithArchiveFunction(items[i]);
+                    ListViewItem item = listView.Items.Add(items[i].Path);
+                    item.Tag = items[i];
+                    item.Selected = listView.Items.Count > 2;
                 }
+                EventHandler renewal = delegate { };
+                Form1.RenewalFavorite += renewal;
+                try
+                {
+                    typeof(Form1).GetMethod("お気に入りの削除ToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form1, new object[] { null, null });
+                }
+                finally { Form1.RenewalFavorite -= renewal; }
+                Assert.Equal(2, form1.favorite.Count);
+                Assert.Same(items[1], form1.favorite[0]);
+                Assert.Same(items[0], form1.favorite[1]);
             }
-            Assert.Equal(1, favorite.Count);
-            Assert.Same(items[1], favorite[0]);
         }
 
         // MainForm saves the favourites with SoapFormatter and reads them back at start.

@@ -1429,6 +1429,8 @@ namespace FilerStudio
 
             columnHeader5.Text = "更新日時";
             columnHeader5.Width = this._Form1SettingValue.Colum5Width;
+            // The name column is made by FileFolderListView3 itself.
+            ffc22.Columns[0].Width = this._Form1SettingValue.Colum1Width;
 
 
 
@@ -2463,9 +2465,8 @@ namespace FilerStudio
 
 
 
-            // A default DateTime (no time known) is detected through its string form, so this test
-            // depends on the current culture's date format.
-            if (writeTime.ToString() != "0001/01/01 0:00:00")
+            // A default DateTime (no time known) leaves the column blank.
+            if (writeTime != new DateTime())
                 listViewItem.SubItems[4].Text = writeTime.ToString();
             else
                 listViewItem.SubItems[4].Text = "";
@@ -3432,7 +3433,11 @@ namespace FilerStudio
                     if (compressSetting.LhaCompressSettingValue.LhaSelfThawFlag)
                     {
                         call_command = @"s -gw """ + filepathtmp + @".lzh""";
-                        LCTP.LHA.Unlha(handle, call_command, sb, 512);
+                        // The .lzh, the only archive made so far, is kept when this step fails.
+                        if (LCTP.LHA.Unlha(handle, call_command, sb, 512) != 0)
+                        {
+                            break;
+                        }
 
                         // The .lzh is removed after the self-extracting archive is made from it.
                         System.IO.FileInfo fileInfo = new System.IO.FileInfo(filepathtmp + ".lzh");
@@ -3966,9 +3971,10 @@ namespace FilerStudio
                         fPWAFs.AppendFilePathWithArchiveFunction(cFPWAF);
                     }
 
-                    // A new collection replaces favorite, so windows that shared the old one no
-                    // longer share it.
-                    this.favorite = fPWAFs;
+                    // The shared collection is refilled in place, so every window that shares it
+                    // gets the change.
+                    this.favorite.Clear();
+                    this.favorite.AddRange(fPWAFs);
                 }
             }
 
@@ -4008,7 +4014,8 @@ namespace FilerStudio
                         fPWAFs.AppendFilePathWithArchiveFunction(cFPWAF);
                     }
 
-                    this.favorite = fPWAFs;
+                    this.favorite.Clear();
+                    this.favorite.AddRange(fPWAFs);
                 }
  
 
@@ -4043,7 +4050,8 @@ namespace FilerStudio
                             fPWAFs.AppendFilePathWithArchiveFunction(lvi2.Tag as FilePathWithArchiveFunction);
                     }
 
-                    this.favorite = fPWAFs;
+                    this.favorite.Clear();
+                    this.favorite.AddRange(fPWAFs);
                 }
 
 
@@ -4174,9 +4182,13 @@ namespace FilerStudio
                 FilePathWithArchiveFunction nfpwaf = listViewItem.Tag as FilePathWithArchiveFunction;
                 foreach (FilePathWithArchiveFunction fpwaf in this.favorite)
                 {
-                    // Entries are matched by reference.
+                    // Entries are matched by reference. The same entry can be in the list twice
+                    // (dropped twice), so only one is removed for each selected item.
                     if (nfpwaf == fpwaf)
+                    {
                         this.favorite.Remove(nfpwaf);
+                        break;
+                    }
                 }
             }
             Form1.RenewalFavorite.Invoke(null, null);

@@ -542,10 +542,15 @@ namespace FilerStudio
                 if (System.IO.Path.GetExtension(file.FullName).ToLower() == ".dll")
                 {
                     Assembly loadFile = Assembly.LoadFrom(file.FullName);
+                    // Types that fail to load come back as null and are skipped with interfaces
+                    // (no base type); the other types and plug-ins still load.
+                    Type[] types;
+                    try { types = loadFile.GetTypes(); }
+                    catch (ReflectionTypeLoadException ex) { types = ex.Types; }
 
-                    foreach (Type type in loadFile.GetTypes())
+                    foreach (Type type in types)
                     {
-                        if (type.BaseType.Name == @"AbstractPluginGrapchiFilter")
+                        if (type != null && type.BaseType != null && type.BaseType.Name == @"AbstractPluginGrapchiFilter")
                         {
                             pluginGraphicFilterTypes.Add(type);
                         }
@@ -670,7 +675,9 @@ namespace FilerStudio
 
         private void MainForm_Resize(object sender, EventArgs e)
         {
-            _filerStudioSetting.WindowSize = this.Size;
+            // A minimized window's size is not kept, so the next start is not a tiny window.
+            if (this.WindowState != FormWindowState.Minimized)
+                _filerStudioSetting.WindowSize = this.Size;
         }
 
     }
