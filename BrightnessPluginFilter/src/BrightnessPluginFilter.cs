@@ -71,15 +71,15 @@ namespace BrightnessPluginFilter {
 				for (int y = 0; y < hHeight; y++) {
 					for (int x = 0; x < wWidth; x++) {
 						//青
-						*(p) = (byte)gmTbl[(int)*(p)];
+						*(p) = gmTbl[*(p)];
 						p++;
 						
 						//緑
-						*(p) = ((byte)gmTbl[(int)*(p)]);
+						*(p) = gmTbl[*(p)];
 						p++;
 						
 						//赤
-						*(p) = (byte)gmTbl[(int)*(p)];
+						*(p) = gmTbl[*(p)];
 						p++;
 						
 					}

@@ -28,17 +28,14 @@ namespace GrayscalePluginFilter
             // The data is locked as 24bpp, so each pixel is three bytes in blue, green, red order.
             System.Drawing.Imaging.BitmapData bmpData = bitmap.LockBits(rect, ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             
-            int height = bmpData.Height;
-            int width = bmpData.Stride;
-
             IntPtr ptr = bmpData.Scan0;
-            int padding = bmpData.Stride;
+            int stride = bmpData.Stride;
             unsafe
             {
                 byte* p = (byte*)(void*)ptr;
                 // Stride includes row padding, so this is the number of padding bytes at the end
                 // of each row; skipping them keeps p on the first pixel of the next row.
-                int offset = padding - bmpData.Width * 3;
+                int offset = stride - bmpData.Width * 3;
 
                 for(int y=0;y<bmpData.Height;y++)
                 {

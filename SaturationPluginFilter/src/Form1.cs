@@ -71,7 +71,7 @@ namespace SaturationPluginFilter
 			this.Text = "彩度(0標準) " + this.SaturationPluginFilter.Percent + "%" ;
 			this.SaturationPluginFilter.UpDateScreen(null, null);
 		}
-		public void SetbrightnessPluginFilter( SaturationPluginFilter fp )
+		public void SetSaturationPluginFilter( SaturationPluginFilter fp )
 		{
 			this.SaturationPluginFilter = fp;
 		}

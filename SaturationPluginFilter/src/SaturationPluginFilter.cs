@@ -38,19 +38,19 @@ namespace SaturationPluginFilter
 		{
             BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height),
 				ImageLockMode.ReadWrite , PixelFormat.Format24bppRgb);
-			IntPtr fP = bitmapData.Scan0;
+			IntPtr scan0 = bitmapData.Scan0;
             // -100% gives 0 (grey), 0% gives 1 (unchanged), +100% gives 2.
             double 彩度 = 1 + (((double)this.percent) / 100);
             // The three weights sum to 1, so a grey pixel keeps its value: v*(r+g+b+彩度) =
             // v*((1-彩度)+彩度) = v.
-            double r = ((double)0.3086) * (1 - 彩度);
-            double g = ((double)0.6094) * (1 - 彩度);
-            double b = ((double)0.0820) * (1 - 彩度);
-			byte* p = (byte*)(void*)fP;
-			int offset = bitmapData.Stride;
+            double r = 0.3086 * (1 - 彩度);
+            double g = 0.6094 * (1 - 彩度);
+            double b = 0.0820 * (1 - 彩度);
+			byte* p = (byte*)(void*)scan0;
+			int stride = bitmapData.Stride;
 			// Padding bytes at the end of each row. Width 5 gives 15 data bytes but a Stride of
 			// 16, so 1 byte is skipped.
-			int nOffset = offset - bitmapData.Width * 3;
+			int nOffset = stride - bitmapData.Width * 3;
 			const int w = 3;
 			int width = bitmapData.Width * w;
 			int height = bitmapData.Height;
