@@ -247,8 +247,7 @@ namespace SOLTATOR.FPWAF{
 				return GetRoot();
 			}
 			if(fPWAF.Path==MyNetwork){
-				NETRESOURCE netResource=null;
-				GetNetworkServers(netResource,fPWAFs);
+				GetNetworkServers(null,fPWAFs);
 				return fPWAFs;
 			}
 			if(fPWAF.TTFACCFileType==TTFACCFileType.NetworkType){

@@ -95,8 +95,8 @@ namespace SOLTATOR.SusieControl{
 				if(plugin==null){ continue; }
 				plugins.Add(plugin);
 				foreach(string ext in plugin.Extensions){
-					ArrayList a=plugin.Archive?archiveExtensions:susieImportExtensions;
-					if(!a.Contains(ext)){ a.Add(ext); }
+					ArrayList extensionList=plugin.Archive?archiveExtensions:susieImportExtensions;
+					if(!extensionList.Contains(ext)){ extensionList.Add(ext); }
 					if(!plugin.Archive&&!AllImportExtension.Contains(ext)){ AllImportExtension.Add(ext); }
 				}
 			}

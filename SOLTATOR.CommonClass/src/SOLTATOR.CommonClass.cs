@@ -127,12 +127,12 @@ namespace SOLTATOR.CommonClass{
 			// appends to the items already held.
 			string[			] strings=srcString.Split(new char[]{splitChar});
 			foreach(string i in strings){
-				string j=i.Trim();
+				string trimmed=i.Trim();
 				// A trailing separator such as "a,b," also fails here, because the last item is
 				// empty.
-				if(j==""){return false;}
+				if(trimmed==""){return false;}
 				CharSplitString charSplitString=new CharSplitString();
-				charSplitString.SplitString=j;
+				charSplitString.SplitString=trimmed;
 				this.charSplitStrings.Add(charSplitString);
 			}
 			return true;
@@ -241,7 +241,7 @@ namespace SOLTATOR.CommonClass{
 		static public void ChangeObject(ref object o1,ref object o2){
 			// Only the two reference variables are swapped, and the objects themselves are
 			// untouched.
-			object o3=o1;o1=o2;o2=o3;
+			object temp=o1;o1=o2;o2=temp;
 		}
 		static public	void FileCopyCut(int DragEffectFlag,string[] filePaths){
 			DataObject data=new DataObject();
@@ -384,7 +384,7 @@ namespace SOLTATOR.CommonClass{
 
 		static public	void SetListViewItem(ListView listView,ref LVITEM item){
 			WindowsAPI.SendMessage(listView.Handle,ListViewMessages.LVM_SETITEM
-				,(int)0,ref item);
+				,0,ref item);
 		}
 
 		static public	bool CheckExistObjectInIEnumerable(object o,IEnumerable iEnumerable){
@@ -401,9 +401,9 @@ namespace SOLTATOR.CommonClass{
 		/// </summary>
 		/// <param name="handle">SendMessageをする時に呼ぶhandle</param>
 		/// <param name="fromStrings">操作元のstring配列</param>
-		/// <param name="toString">操作先のstring</param>
+		/// <param name="toPath">操作先のstring</param>
 		/// <param name="flag">操作方法</param>
-		static public	void SHFileOperation(IntPtr handle,string[] fromStrings,string toString,SHFileOperationFlag flag){
+		static public	void SHFileOperation(IntPtr handle,string[] fromStrings,string toPath,SHFileOperationFlag flag){
 			// Builds the double-null-terminated list the shell expects: each path ends in '\0' and
 			// one more '\0' ends the list. For {"a","b"} the buffer is "a\0b\0\0". An empty array
 			// yields just "\0".
@@ -418,7 +418,7 @@ namespace SOLTATOR.CommonClass{
 			// Both buffers are ANSI and taken from CoTaskMem, so they are freed right after the
 			// call returns.
 			lpFileOp.pfrom=Marshal.StringToCoTaskMemAnsi(fromString);
-			lpFileOp.pto=Marshal.StringToCoTaskMemAnsi(toString+'\0');
+			lpFileOp.pto=Marshal.StringToCoTaskMemAnsi(toPath+'\0');
 			WindowsAPI.SHFileOperation(ref lpFileOp);
 			Marshal.FreeCoTaskMem(lpFileOp.pfrom);
 			Marshal.FreeCoTaskMem(lpFileOp.pto);
@@ -430,10 +430,8 @@ namespace SOLTATOR.CommonClass{
 		/// <param name="path"></param>
 		/// <returns></returns>
 		static public	string GetZipStringConv(string path){
-			string	s=path;
 			//Charactor-Class文字変換
-			s=s.Replace("[","[[]");
-			return s;
+			return path.Replace("[","[[]");
 		}
 	}
 
