@@ -175,11 +175,11 @@ namespace Tests
             entry.TTFACCFileType = TTFACCFileType.ArchiveType;
             favorite.AppendFilePathWithArchiveFunction(entry);
 
-            SoapFormatter binaryFormatter = new SoapFormatter();
+            SoapFormatter soapFormatter = new SoapFormatter();
             MemoryStream stream = new MemoryStream();
-            binaryFormatter.Serialize(stream, favorite);
+            soapFormatter.Serialize(stream, favorite);
             stream.Position = 0;
-            FilePathWithArchiveFunctions favorites = (FilePathWithArchiveFunctions)binaryFormatter.Deserialize(stream);
+            FilePathWithArchiveFunctions favorites = (FilePathWithArchiveFunctions)soapFormatter.Deserialize(stream);
 
             Assert.Equal(2, favorites.Count);
             Assert.Equal(dir, favorites[0].Path);

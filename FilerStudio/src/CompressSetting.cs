@@ -218,7 +218,7 @@ namespace FilerStudio
       compressSetting.zipCompressSetting = (ZipCompressSetting)zipCompressSetting.Clone();
       compressSetting.lhaCompressSetting = (LhaCompressSetting)lhaCompressSetting.Clone();
       compressSetting.zip7CompressSetting = (Zip7CompressSetting)zip7CompressSetting.Clone();
-      compressSetting.directoryMakeFlag = directoryMakeFlag; ;
+      compressSetting.directoryMakeFlag = directoryMakeFlag;
 
       return compressSetting;
     }

@@ -29,7 +29,7 @@ namespace FilerStudio
                     return index;   // The match was found...
                 }
             }
-            return index = -1;   // A match wasn't found...  
+            return -1;   // A match wasn't found...  
         }
 
         /// <summary>
@@ -44,10 +44,10 @@ namespace FilerStudio
             // gathered so far, which may be none, instead of throwing.
             try
             {
-                foreach (FileInfo fileList in di.GetFiles())
+                foreach (FileInfo fileInfo in di.GetFiles())
                 {
                     FilePathWithArchiveFunction newFilePathWithArchiveFunction = new FilePathWithArchiveFunction();
-                    newFilePathWithArchiveFunction.Path = fileList.FullName;
+                    newFilePathWithArchiveFunction.Path = fileInfo.FullName;
                     newFilePathWithArchiveFunction.FileSize = 0;
                     newFilePathWithArchiveFunction.LibraryPath = "";
                     filePathWithArchiveFunctions.AppendFilePathWithArchiveFunction(newFilePathWithArchiveFunction);

@@ -126,27 +126,27 @@ namespace FilerStudio
       imageSet2 = new ImageSet2(imageSet);
       extension = Path.GetExtension(imagePath.Path).ToLower();
       // One static lock covers every plug-in call because SetPictureFile and GetPictureFile pass
-      // the result between two separate calls through shared state addressed by index i.
-      lock (lockobject1)
+      // the result between two separate calls through shared state addressed by pluginIndex.
+      lock (susieLock)
       {
         if (SOLTATOR.CommonClass.StaticFunctions.CheckExtension(extension, susieCenterControl.susieImportExtensions))
         {
-          int i;
-          int j;
-          i = susieCenterControl.ImportIsSupportes(imagePath.Path, imageSet.ImageByte);
-          if (i == -1)
+          int pluginIndex;
+          int pictureSize;
+          pluginIndex = susieCenterControl.ImportIsSupportes(imagePath.Path, imageSet.ImageByte);
+          if (pluginIndex == -1)
           {
             return null;
           }
           // Returns the decoded size, or -1 on failure; the buffer is then sized from it and
           // filled by GetPictureFile.
-          j = SOLTATOR.SusieControl.SusieCenterControl.SOLTATORCenterControl_SetPictureFile(i, imageSet2.ImageOriginalByte, (uint)imageSet2.ImageOriginalByte.Length);
-          if (j == -1)
+          pictureSize = SOLTATOR.SusieControl.SusieCenterControl.SOLTATORCenterControl_SetPictureFile(pluginIndex, imageSet2.ImageOriginalByte, (uint)imageSet2.ImageOriginalByte.Length);
+          if (pictureSize == -1)
           {
             return null;
           }
-          imageSet2.ImageByte = new byte[j];
-          SOLTATOR.SusieControl.SusieCenterControl.SOLTATORCenterControl_GetPictureFile(i, imageSet2.ImageByte);
+          imageSet2.ImageByte = new byte[pictureSize];
+          SOLTATOR.SusieControl.SusieCenterControl.SOLTATORCenterControl_GetPictureFile(pluginIndex, imageSet2.ImageByte);
           return imageSet2;
         }
 
@@ -186,7 +186,7 @@ namespace FilerStudio
         {
           // With FileReadsOneFlag set, files are opened one at a time across all threads; the lock
           // covers only the open, not the read.
-          lock (fileReadsOneFlag)
+          lock (fileReadsOneLock)
           {
             try
             {
@@ -392,12 +392,12 @@ namespace FilerStudio
     {
       lock (lockImagePreviewSets)
       {
-        foreach (ImagePreviewSet ims in ImagePreviewSets)
+        foreach (ImagePreviewSet ips in ImagePreviewSets)
         {
-          SOLTATOR.FPWAF.FilePathWithArchiveFunction imsPath = ims.FilePathWithArchiveFunction;
-          if ((imsPath.LibraryPath == imagePath.LibraryPath) && (imsPath.Path == imagePath.Path))
+          SOLTATOR.FPWAF.FilePathWithArchiveFunction ipsPath = ips.FilePathWithArchiveFunction;
+          if ((ipsPath.LibraryPath == imagePath.LibraryPath) && (ipsPath.Path == imagePath.Path))
           {
-            return ims;
+            return ips;
           }
         }
       }
@@ -459,7 +459,7 @@ namespace FilerStudio
     }
     /// <summary>
     /// Raised once per finished batch with the GetImagesFromMultThreadsArgument as sender; it runs
-    /// on a pool thread while lockobject2 is held.
+    /// on a pool thread while threadStateLock is held.
     /// </summary>
     public EventHandler EndThread;
     private int runnum;
@@ -532,14 +532,14 @@ namespace FilerStudio
     {
       ImageMultiThread imageMultiThread = o as ImageMultiThread;
 
-      ImagePreviewSet ims = GetImagePreviewSetNotExistMakeImagePreview(imageMultiThread.FPWAF, imageMultiThread.PictureBoxSize, imageMultiThread.ImageRatioFlag);
-      lock (lockobject2)
+      ImagePreviewSet ips = GetImagePreviewSetNotExistMakeImagePreview(imageMultiThread.FPWAF, imageMultiThread.PictureBoxSize, imageMultiThread.ImageRatioFlag);
+      lock (threadStateLock)
       {
-        if (ims != null)
+        if (ips != null)
         {
           // Stores a clone because the cached preview may be disposed later by cache trimming
           // while the caller still uses the batch result.
-          threadImages[imageMultiThread.Index] = ims.PreviewImage.Clone() as Image;
+          threadImages[imageMultiThread.Index] = ips.PreviewImage.Clone() as Image;
         }
         threadNum--;
         threadProcessNumber++;
@@ -559,13 +559,13 @@ namespace FilerStudio
               break;
             }
             threadIndex++;
-            ImageMultiThread ims2 = new ImageMultiThread();
-            ims2.FPWAF = ThreadFPWAFs[threadIndex];
-            ims2.PictureBoxSize = imageMultiThread.PictureBoxSize;
-            ims2.ImageRatioFlag = imageMultiThread.ImageRatioFlag;
-            ims2.Index = threadIndex;
+            ImageMultiThread nextImageMultiThread = new ImageMultiThread();
+            nextImageMultiThread.FPWAF = ThreadFPWAFs[threadIndex];
+            nextImageMultiThread.PictureBoxSize = imageMultiThread.PictureBoxSize;
+            nextImageMultiThread.ImageRatioFlag = imageMultiThread.ImageRatioFlag;
+            nextImageMultiThread.Index = threadIndex;
             threadNum++;
-            ThreadPool.QueueUserWorkItem(GetImageThreadPool, ims2);
+            ThreadPool.QueueUserWorkItem(GetImageThreadPool, nextImageMultiThread);
           }
           return;
         }
@@ -575,12 +575,12 @@ namespace FilerStudio
         {
           for (; ImagePreviewSets.Count > imageControlSetting.MaxImagePreviewBufferNumber; )
           {
-            ImagePreviewSet ims2 = (ImagePreviewSet)ImagePreviewSets.Dequeue();
-            ims2.PreviewImage.Dispose();
+            ImagePreviewSet oldIps = (ImagePreviewSet)ImagePreviewSets.Dequeue();
+            oldIps.PreviewImage.Dispose();
           }
         }
         int pictureThreadQueueCount = 0;
-        GetImagesFromMultThreadsArgument dequeueImageThreadsArgument0;
+        GetImagesFromMultThreadsArgument finishedArgument;
         // The count is read and the finished batch taken off the head of the queue under one lock,
         // so a batch added just after finds the queue as this leaves it and is started either here
         // or by SetImagesFromMultThreads. When more were waiting, the finished one is reported and
@@ -589,13 +589,13 @@ namespace FilerStudio
         lock (lockPictureThreadQueue)
         {
           pictureThreadQueueCount = PictureThreadQueue.Count;
-          dequeueImageThreadsArgument0 = PictureThreadQueue.Dequeue();
+          finishedArgument = PictureThreadQueue.Dequeue();
         }
         if (1 < pictureThreadQueueCount)
         {
           if (EndThread != null)
           {
-            EndThread(dequeueImageThreadsArgument0, null);
+            EndThread(finishedArgument, null);
           }
           GetImagesFromMultThreadsArgument peekImageThreadsArgument;
           lock (lockPictureThreadQueue)
@@ -608,7 +608,7 @@ namespace FilerStudio
         {
           if (EndThread != null)
           {
-            EndThread(dequeueImageThreadsArgument0, null);
+            EndThread(finishedArgument, null);
           }
         }
       }
@@ -636,12 +636,12 @@ namespace FilerStudio
     /// </summary>
     public static Queue ImagePreviewSetsmoto=new Queue();
     private Queue<GetImagesFromMultThreadsArgument> PictureThreadQueue = new Queue<GetImagesFromMultThreadsArgument>();
-    private static Object lockobject1 = new Object(); //susieのロック
-    private static Object lockobject2 = new Object();
+    private static Object susieLock = new Object(); //susieのロック
+    private static Object threadStateLock = new Object();
     private Object lockPictureThreadQueue = new Object();
     private Object lockImagePreviewSets = new Object();
     private Object lockImageSets = new Object();
-    private Object fileReadsOneFlag = new Object();
+    private Object fileReadsOneLock = new Object();
 
     /// <summary>
     /// Both instances wrap static queues, so every ImageControl shares the same raw and preview

@@ -223,7 +223,7 @@ namespace FilerStudio
             formFilet.favorite = favorites;
 
             FilerStudioMenuItem filerStudioMenuItem = new FilerStudioMenuItem();
-            filerStudioMenuItem.EventFilerStudioMenuItem += new EventHandler(AddMenuFilerStudioMenuItem1);
+            filerStudioMenuItem.EventFilerStudioMenuItem += new EventHandler(SendToTabTextEditor);
             filerStudioMenuItem.Name = "タブ式テキストエディターに送る";
             formFilet.FilerStudioMenuItems.Add(filerStudioMenuItem);
 
@@ -235,7 +235,7 @@ namespace FilerStudio
             return formFilet;
         }
 
-        public void AddMenuFilerStudioMenuItem1(object o, EventArgs e)
+        public void SendToTabTextEditor(object o, EventArgs e)
         {
             SOLTATOR.FPWAF.FilePathWithArchiveFunctions fpwaflist = o as SOLTATOR.FPWAF.FilePathWithArchiveFunctions;
             FormTreeViewTextEditor form = tabControl1.TabPages[1].Tag as FormTreeViewTextEditor;
@@ -285,7 +285,7 @@ namespace FilerStudio
 
             Form1.Form1Setting form1Setting;
             string fileLocation = Application.StartupPath + "\\save\\";
-            System.Runtime.Serialization.Formatters.Soap.SoapFormatter binaryFormatter = new
+            System.Runtime.Serialization.Formatters.Soap.SoapFormatter soapFormatter = new
                 System.Runtime.Serialization.Formatters.Soap.SoapFormatter();
             try
             {
@@ -294,7 +294,7 @@ namespace FilerStudio
                 {
                     try
                     {
-                        form1Setting = (Form1.Form1Setting)binaryFormatter.Deserialize(stream);
+                        form1Setting = (Form1.Form1Setting)soapFormatter.Deserialize(stream);
                     }
                     catch
                     {
@@ -316,7 +316,7 @@ namespace FilerStudio
                 {
                     try
                     {
-                        ImageControl.ImageControlSettingValue = (ImageControl.ImageControlSetting)binaryFormatter.Deserialize(stream);
+                        ImageControl.ImageControlSettingValue = (ImageControl.ImageControlSetting)soapFormatter.Deserialize(stream);
                     }
                     catch
                     {
@@ -334,7 +334,7 @@ namespace FilerStudio
                 {
                     try
                     {
-                        favorites = (SOLTATOR.FPWAF.FilePathWithArchiveFunctions)binaryFormatter.Deserialize(stream);
+                        favorites = (SOLTATOR.FPWAF.FilePathWithArchiveFunctions)soapFormatter.Deserialize(stream);
                     }
                     catch
                     {
@@ -354,7 +354,7 @@ namespace FilerStudio
                     try
                     {
                         FormTreeViewTextEditorSetting = (FormTreeViewTextEditor.FormTreeViewTextEditorSetting)
-                            binaryFormatter.Deserialize(stream);
+                            soapFormatter.Deserialize(stream);
                     }
                     catch
                     {
@@ -374,7 +374,7 @@ namespace FilerStudio
                 {
                     try
                     {
-                        _filerStudioSetting = (FilerStudioSetting)binaryFormatter.Deserialize(stream);
+                        _filerStudioSetting = (FilerStudioSetting)soapFormatter.Deserialize(stream);
                     }
                     catch
                     {
@@ -415,7 +415,7 @@ namespace FilerStudio
         private void Save()
         {
             string location = System.Windows.Forms.Application.StartupPath + "\\save";
-            System.Runtime.Serialization.Formatters.Soap.SoapFormatter binaryFormatter = new
+            System.Runtime.Serialization.Formatters.Soap.SoapFormatter soapFormatter = new
                 System.Runtime.Serialization.Formatters.Soap.SoapFormatter();
             if (!System.IO.Directory.Exists(location))
             {
@@ -437,7 +437,7 @@ namespace FilerStudio
                 using (System.IO.Stream stream = new System.IO.FileStream(location + "\\" + saveFavorite,
                    System.IO.FileMode.OpenOrCreate))
                 {
-                    binaryFormatter.Serialize(stream, formFiler.favorite);
+                    soapFormatter.Serialize(stream, formFiler.favorite);
                 }
             }
 
@@ -446,7 +446,7 @@ namespace FilerStudio
                 using (System.IO.Stream stream = new System.IO.FileStream(location + "\\" + saveFormPath,
                    System.IO.FileMode.OpenOrCreate))
                 {
-                    binaryFormatter.Serialize(stream, formFiler.Form1SettingValue);
+                    soapFormatter.Serialize(stream, formFiler.Form1SettingValue);
                 }
             }
 
@@ -455,7 +455,7 @@ namespace FilerStudio
                 using (System.IO.Stream stream = new System.IO.FileStream(location + "\\" + saveimageControlPath,
                    System.IO.FileMode.OpenOrCreate))
                 {
-                    binaryFormatter.Serialize(stream, ImageControl.ImageControlSettingValue);
+                    soapFormatter.Serialize(stream, ImageControl.ImageControlSettingValue);
                 }
             }
 
@@ -464,14 +464,14 @@ namespace FilerStudio
                 using (System.IO.Stream stream = new System.IO.FileStream(location + "\\" + SaveFormTextEditor,
                    System.IO.FileMode.OpenOrCreate))
                 {
-                    binaryFormatter.Serialize(stream, formTextEditor.FormTreeViewTextEditorSettingValue);
+                    soapFormatter.Serialize(stream, formTextEditor.FormTreeViewTextEditorSettingValue);
                 }
             }
 
             using (System.IO.Stream stream = new System.IO.FileStream(location + "\\" + SaveFilerStudio,
                System.IO.FileMode.OpenOrCreate))
             {
-                binaryFormatter.Serialize(stream, _filerStudioSetting);
+                soapFormatter.Serialize(stream, _filerStudioSetting);
             }
         }
 
@@ -541,11 +541,11 @@ namespace FilerStudio
             {
                 if (System.IO.Path.GetExtension(file.FullName).ToLower() == ".dll")
                 {
-                    Assembly loadFile = Assembly.LoadFrom(file.FullName);
+                    Assembly assembly = Assembly.LoadFrom(file.FullName);
                     // Types that fail to load come back as null and are skipped with interfaces
                     // (no base type); the other types and plug-ins still load.
                     Type[] types;
-                    try { types = loadFile.GetTypes(); }
+                    try { types = assembly.GetTypes(); }
                     catch (ReflectionTypeLoadException ex) { types = ex.Types; }
 
                     foreach (Type type in types)
