@@ -154,13 +154,13 @@ namespace Tests
                 formReferenceWord.Show();
                 formReferenceWord.Controls["textBoxReferenceWord"].Text = "abc";
                 formReferenceWord.Controls["textBoxSubstitution"].Text = "x";
-                ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = true;
+                ((CheckBox)formReferenceWord.Controls["checkBoxMatchCase"]).Checked = true;
                 ((Button)formReferenceWord.Controls["buttonReference"]).PerformClick();
                 Assert.Equal(3, richTextBox.SelectionLength);
                 ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
                 Assert.Equal("x ABC Abc xx", richTextBox.Text);
 
-                ((CheckBox)formReferenceWord.Controls["checkBoxIgnoreCase"]).Checked = false;
+                ((CheckBox)formReferenceWord.Controls["checkBoxMatchCase"]).Checked = false;
                 ((Button)formReferenceWord.Controls["buttonAllSubstitution"]).PerformClick();
                 Assert.Equal("x x x xx", richTextBox.Text);
 

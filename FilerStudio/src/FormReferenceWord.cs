@@ -15,7 +15,7 @@ namespace FilerStudio
         private TextBox textBoxReferenceWord;
         private TextBox textBoxSubstitution;
         private CheckBox checkBoxRegBool;
-        private CheckBox checkBoxIgnoreCase;
+        private CheckBox checkBoxMatchCase;
         private CheckBox checkBoxRightToLeft;
         private Button buttonReference;
         private Button buttonSubstitution;
@@ -53,7 +53,7 @@ namespace FilerStudio
         /// </summary>
         public bool IgnoreCase
         {
-            get { return !this.checkBoxIgnoreCase.Checked; }
+            get { return !this.checkBoxMatchCase.Checked; }
         }
 
         public bool ReferenceRightToLeft
@@ -110,7 +110,7 @@ namespace FilerStudio
             this.textBoxReferenceWord = new TextBox();
             this.textBoxSubstitution = new TextBox();
             this.checkBoxRegBool = new CheckBox();
-            this.checkBoxIgnoreCase = new CheckBox();
+            this.checkBoxMatchCase = new CheckBox();
             this.checkBoxRightToLeft = new CheckBox();
             this.buttonReference = new Button();
             this.buttonSubstitution = new Button();
@@ -151,12 +151,12 @@ namespace FilerStudio
             this.checkBoxRegBool.Size = new Size(292, 20);
             this.checkBoxRegBool.Text = "正規表現";
             // 
-            // checkBoxIgnoreCase
+            // checkBoxMatchCase
             // 
-            this.checkBoxIgnoreCase.Name = "checkBoxIgnoreCase";
-            this.checkBoxIgnoreCase.Location = new Point(12, 90);
-            this.checkBoxIgnoreCase.Size = new Size(292, 20);
-            this.checkBoxIgnoreCase.Text = "大文字と小文字を区別する";
+            this.checkBoxMatchCase.Name = "checkBoxMatchCase";
+            this.checkBoxMatchCase.Location = new Point(12, 90);
+            this.checkBoxMatchCase.Size = new Size(292, 20);
+            this.checkBoxMatchCase.Text = "大文字と小文字を区別する";
             // 
             // checkBoxRightToLeft
             // 
@@ -207,7 +207,7 @@ namespace FilerStudio
             this.Controls.Add(this.textBoxReferenceWord);
             this.Controls.Add(this.textBoxSubstitution);
             this.Controls.Add(this.checkBoxRegBool);
-            this.Controls.Add(this.checkBoxIgnoreCase);
+            this.Controls.Add(this.checkBoxMatchCase);
             this.Controls.Add(this.checkBoxRightToLeft);
             this.Controls.Add(this.buttonReference);
             this.Controls.Add(this.buttonSubstitution);

@@ -676,7 +676,7 @@ namespace FilerStudio
 		// アップデート
 		private void MakeHistory()
 		{
-			ArrayList tmp = formTreeViewTextEditorSetting.HistoryFilePaths;
+			ArrayList history = formTreeViewTextEditorSetting.HistoryFilePaths;
 
 			// All five entries are reset first, so slots past the end of a shorter history show
 			// "<null>".
@@ -686,37 +686,37 @@ namespace FilerStudio
 			historyMenuItem4.Text = "<null>";
 			historyMenuItem5.Text = "<null>";
 
-			if(tmp.Count > 0)
+			if(history.Count > 0)
 			{
 				// A first entry that is a string means the saved history has an unexpected shape,
 				// so the whole list is replaced with an empty one and every entry keeps "<null>".
-				if(tmp[0] is string)
+				if(history[0] is string)
 				{
 					formTreeViewTextEditorSetting.HistoryFilePaths = new System.Collections.ArrayList();
 					return;
 				}
 
-				historyMenuItem1.Text = ((FilePathWithArchiveFunction)tmp[0]).FileName;
+				historyMenuItem1.Text = ((FilePathWithArchiveFunction)history[0]).FileName;
 			}
 			
-			if(tmp.Count > 1)
+			if(history.Count > 1)
 			{
-				historyMenuItem2.Text = ((FilePathWithArchiveFunction)tmp[1]).FileName;
+				historyMenuItem2.Text = ((FilePathWithArchiveFunction)history[1]).FileName;
 			}
 
-			if(tmp.Count > 2)
+			if(history.Count > 2)
 			{
-				historyMenuItem3.Text = ((FilePathWithArchiveFunction)tmp[2]).FileName;
+				historyMenuItem3.Text = ((FilePathWithArchiveFunction)history[2]).FileName;
 			}
 
-			if(tmp.Count > 3)
+			if(history.Count > 3)
 			{
-				historyMenuItem4.Text = ((FilePathWithArchiveFunction)tmp[3]).FileName;
+				historyMenuItem4.Text = ((FilePathWithArchiveFunction)history[3]).FileName;
 			}
 
-			if(tmp.Count > 4)
+			if(history.Count > 4)
 			{
-				historyMenuItem5.Text = ((FilePathWithArchiveFunction)tmp[4]).FileName;
+				historyMenuItem5.Text = ((FilePathWithArchiveFunction)history[4]).FileName;
 			}
 		}
 
@@ -788,38 +788,38 @@ namespace FilerStudio
 
 			// Builds the encoding submenu under reload; reLoadMenuItem's own Click handler does
 			// nothing.
-			MakeMenu(reLoadMenuItem);
+			MakeEncodingMenu(reLoadMenuItem);
 		}
 
 		private void HistoryLoadFile(object sender, EventArgs e)
 		{
-			ArrayList tmp = formTreeViewTextEditorSetting.HistoryFilePaths;
+			ArrayList history = formTreeViewTextEditorSetting.HistoryFilePaths;
 
 			// Each menu item maps by position to one history entry; a click on a slot with no
 			// entry does nothing.
-			if(sender == historyMenuItem1 && tmp.Count > 0)
+			if(sender == historyMenuItem1 && history.Count > 0)
 			{
-				AddTabPage( (FilePathWithArchiveFunction)tmp[0] );
+				AddTabPage( (FilePathWithArchiveFunction)history[0] );
 			}
 
-			if(sender == historyMenuItem2 && tmp.Count > 1)
+			if(sender == historyMenuItem2 && history.Count > 1)
 			{
-				AddTabPage( (FilePathWithArchiveFunction)tmp[1] );
+				AddTabPage( (FilePathWithArchiveFunction)history[1] );
 			}
 
-			if(sender == historyMenuItem3 && tmp.Count > 2)
+			if(sender == historyMenuItem3 && history.Count > 2)
 			{
-				AddTabPage( (FilePathWithArchiveFunction)tmp[2] );
+				AddTabPage( (FilePathWithArchiveFunction)history[2] );
 			}
 
-			if(sender == historyMenuItem4 && tmp.Count > 3)
+			if(sender == historyMenuItem4 && history.Count > 3)
 			{
-				AddTabPage( (FilePathWithArchiveFunction)tmp[3] );
+				AddTabPage( (FilePathWithArchiveFunction)history[3] );
 			}
 
-			if(sender == historyMenuItem5 && tmp.Count > 4)
+			if(sender == historyMenuItem5 && history.Count > 4)
 			{
-				AddTabPage( (FilePathWithArchiveFunction)tmp[4] );
+				AddTabPage( (FilePathWithArchiveFunction)history[4] );
 			}
 
 		}
@@ -841,7 +841,6 @@ namespace FilerStudio
 
 			// The menu text is an EncodingType name, and its numeric value is passed to LoadFile
 			// as a code page, for example UTF8 gives 65001.
-			FormTreeViewTextEditorSetting.EncodingType et= (FormTreeViewTextEditorSetting.EncodingType)(Enum.Parse(typeof(FormTreeViewTextEditorSetting.EncodingType), senderMenu.Text));
 			string  loadString = LoadFile(tabTagData.FilePathWithArchiveFunction, (int)Enum.Parse(typeof(FormTreeViewTextEditorSetting.EncodingType), senderMenu.Text));
 			
 			if(loadString == null)
@@ -859,7 +858,7 @@ namespace FilerStudio
 		/// One drop-down item is made per EncodingType name, and ReLoadFile reads the chosen
 		/// encoding back from the item text.
 		/// </summary>
-		private void MakeMenu(ToolStripMenuItem menuItem)
+		private void MakeEncodingMenu(ToolStripMenuItem menuItem)
 		{
 			string[] menuNames = Enum.GetNames(typeof(FormTreeViewTextEditorSetting.EncodingType));			
 
@@ -882,16 +881,16 @@ namespace FilerStudio
 
 		private void ChangeFileName(object sender,EventArgs e)
 		{
-			TabTagData obj = sender as TabTagData;
+			TabTagData tabTagData = sender as TabTagData;
 
-			if(obj.FilePathWithArchiveFunction.LibraryPath == null)
+			if(tabTagData.FilePathWithArchiveFunction.LibraryPath == null)
 			{
-				obj.TabPage.Text = obj.FilePathWithArchiveFunction.FileName;
+				tabTagData.TabPage.Text = tabTagData.FilePathWithArchiveFunction.FileName;
 			}
 			else
 			{
 				// The mark " *" is added to the title only for a file inside an archive.
-				obj.TabPage.Text = obj.FilePathWithArchiveFunction.FileName +" *";
+				tabTagData.TabPage.Text = tabTagData.FilePathWithArchiveFunction.FileName +" *";
 			}
 		}
 
@@ -907,9 +906,9 @@ namespace FilerStudio
 
 		private void AddHistory(FilePathWithArchiveFunction fPWAF)
 		{
-			foreach(FilePathWithArchiveFunction tmp in formTreeViewTextEditorSetting.HistoryFilePaths)
+			foreach(FilePathWithArchiveFunction historyEntry in formTreeViewTextEditorSetting.HistoryFilePaths)
 			{
-				if(tmp.Path == fPWAF.Path)
+				if(historyEntry.Path == fPWAF.Path)
 				{
 					return;
 				}
@@ -929,9 +928,9 @@ namespace FilerStudio
 
 		private void AddTabFromFilePaths(FilePathWithArchiveFunctions fPWAFs)
 		{
-			foreach(FilePathWithArchiveFunction tmp in fPWAFs)
+			foreach(FilePathWithArchiveFunction fPWAF in fPWAFs)
 			{
-				AddTabPage(tmp);
+				AddTabPage(fPWAF);
 			}
 		}
 
@@ -1331,9 +1330,7 @@ namespace FilerStudio
 
 		public bool Reference(FormReferenceWord formReferenceWord)
 		{
-			bool rightToLeft = formReferenceWord.ReferenceRightToLeft;
-
-			return Reference(formReferenceWord,rightToLeft);
+			return Reference(formReferenceWord,formReferenceWord.ReferenceRightToLeft);
 		}
 
 		public bool Reference(FormReferenceWord formReferenceWord,bool rightToLeft)
@@ -1427,10 +1424,9 @@ namespace FilerStudio
 						richTextBox.SelectionStart +=1;				
 					}
 
-					richTextBox.Text.Substring(richTextBox.SelectionStart);
 					// Searches only the text after the caret, so m.Index is relative to that
-					// substring; line 1360 adds SelectionStart back to get the position in the
-					// whole text.
+					// substring; the assignment below adds SelectionStart back to get the position
+					// in the whole text.
 					m = regex.Match(richTextBox.Text.Substring(richTextBox.SelectionStart));     
 
 					if (m.Success == false) // もし見つからなかったら
@@ -1566,10 +1562,7 @@ namespace FilerStudio
 
 		private void fileFolderTreeView1_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
-			System.Windows.Forms.TreeNode selectNode = e.Node;
-			FilePathWithArchiveFunction selectFilePathWithArchiveFunction = selectNode.Tag as FilePathWithArchiveFunction;
-
-			this.fileFolderListView1.FilePathWithArchiveFunctionValue = selectFilePathWithArchiveFunction;
+			this.fileFolderListView1.FilePathWithArchiveFunctionValue = e.Node.Tag as FilePathWithArchiveFunction;
 		}
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
@@ -1581,8 +1574,7 @@ namespace FilerStudio
 		{
 			FormCommonSetting formCommonSetting = new FormCommonSetting();
 			// Edits are made on a copy and apply only when OK is pressed.
-			FormTreeViewTextEditorSetting tmp = (FormTreeViewTextEditorSetting)this.FormTreeViewTextEditorSettingValue.Clone();
-			formCommonSetting.SelectedObject = tmp;
+			formCommonSetting.SelectedObject = this.FormTreeViewTextEditorSettingValue.Clone();
 			formCommonSetting.OkPushed +=new EventHandler(SettingOkPushed);
 			formCommonSetting.CancelPushed +=new EventHandler(SettingCancelPushed);
 			formCommonSetting.Show();
@@ -1677,8 +1669,7 @@ namespace FilerStudio
 		// ファイルから読み込む処理
 		private void menuItem7_Click(object sender, System.EventArgs e)
 		{
-			DialogResult dRslt = this.openFileDialog1.ShowDialog();
-			if(dRslt  == DialogResult.Cancel)
+			if(this.openFileDialog1.ShowDialog() == DialogResult.Cancel)
 			{
 				return;
 			}
@@ -1706,9 +1697,7 @@ namespace FilerStudio
 				return;
 			}
 
-			TabPage tabPage = this.tabControl1.SelectedTab;
-
-			this.CloseTab(tabPage);
+			this.CloseTab(this.tabControl1.SelectedTab);
 		}
 
 		private void FormTreeViewTextEditor_Closed(object sender, System.EventArgs e)
@@ -1748,9 +1737,7 @@ namespace FilerStudio
 				return;
 			}
 
-			FilePathWithArchiveFunction selectFilePathWithArchiveFunction = fileFolderListView1.SelectedItems[0].Tag as FilePathWithArchiveFunction;
-
-			this.AddTabPage(selectFilePathWithArchiveFunction);
+			this.AddTabPage(fileFolderListView1.SelectedItems[0].Tag as FilePathWithArchiveFunction);
 		}
 
 		private void menuItem18_Click(object sender, System.EventArgs e)
