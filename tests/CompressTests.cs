@@ -53,14 +53,14 @@ namespace Tests
         [InlineData(CompressSetting.CompressionType.LZH, "lzh", false)]
         [InlineData(CompressSetting.CompressionType.LZH, "lzh", true)]
         [InlineData(CompressSetting.CompressionType.ZIP7, "7z", false)]
-        public void Compression3MakesArchiveThatReadsBackAndThaws(CompressSetting.CompressionType type, string ext, bool lhaSelfThaw)
+        public void CompressFilesMakesArchiveThatReadsBackAndThaws(CompressSetting.CompressionType type, string ext, bool lhaSelfThaw)
         {
             string dir = MakeFolder();
             CompressSetting setting = new CompressSetting();
             setting.CompressionTypeValue = type;
             setting.LhaCompressSettingValue.LhaSelfThawFlag = lhaSelfThaw;
             string[] paths = { Path.Combine(dir, "a.txt"), Path.Combine(dir, "b[1].txt"), Path.Combine(dir, "sub"), Path.Combine(dir, "日本語.txt") };
-            new Form1().Compression3(IntPtr.Zero, paths, setting, dir, "out");
+            new Form1().CompressFiles(IntPtr.Zero, paths, setting, dir, "out");
 
             string arc = Path.Combine(dir, "out." + ext);
             LCTP.ArchiveEntry[] entries = LCTP.GetEntries(arc);
@@ -91,7 +91,7 @@ namespace Tests
             Assert.False(Directory.Exists(Path.Combine(arc, "x")));
         }
 
-        // Form1.Compression3 shows its message on a non-zero answer, so LCTP gets its command line here.
+        // Form1.CompressFiles shows its message on a non-zero answer, so LCTP gets its command line here.
         [Fact]
         public void ZipOntoExistingNonZipGivesNonZeroAndLeavesIt()
         {

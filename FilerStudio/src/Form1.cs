@@ -1181,7 +1181,7 @@ namespace FilerStudio
         #endregion
 
         #region プロパティー
-        public ArrayList PuginGraphicFilterTypesl
+        public ArrayList PluginGraphicFilterTypes
         {
             get { return pluginGraphicFilterTypes; }
             set { pluginGraphicFilterTypes = value; }
@@ -1236,9 +1236,9 @@ namespace FilerStudio
                 // cleared. Focus leaves the pages first: Mono moves it on from a disposed page to
                 // the tab control, which then reads a page that is gone.
                 this.tabControl1.Focus();
-                foreach (TabPage rg in this.tabControl1.TabPages)
+                foreach (TabPage tabPage in this.tabControl1.TabPages)
                 {
-                    TagTabPage tagTabPage = rg.Tag as TagTabPage;
+                    TagTabPage tagTabPage = tabPage.Tag as TagTabPage;
                     tagTabPage.Dispose();
                 }
                 this.tabControl1.TabPages.Clear();
@@ -1254,10 +1254,10 @@ namespace FilerStudio
 
                 if (this.tabControl1.TabPages.Count != 0)
                 {
-                    TabPage tabPage = this.tabControl1.TabPages[0] as TabPage;
+                    TabPage tabPage = this.tabControl1.TabPages[0];
                     TagTabPage tagTabPage = tabPage.Tag as TagTabPage;
 
-                    this.TabControl.SelectedTab = this.tabControl1.TabPages[0] as TabPage;
+                    this.TabControl.SelectedTab = this.tabControl1.TabPages[0];
 
                     GetImageFileFromFPAWAF(tagTabPage.Fflv3.FilePathWithArchiveFunctionValue, tagTabPage);
                 }
@@ -1401,11 +1401,11 @@ namespace FilerStudio
             ColumnHeader columnHeader3 = new ColumnHeader();
             ColumnHeader columnHeader4 = new ColumnHeader();
             ColumnHeader columnHeader5 = new ColumnHeader();
-            FileFolderListView3 ffc22 = new FileFolderListView3();
+            FileFolderListView3 fflv3 = new FileFolderListView3();
             SplitContainer splitContainer2 = new SplitContainer();
 
             TextBox textBox1 = new TextBox();
-            Button upper2 = new Button();
+            Button upButton = new Button();
             VScrollBar vScrollBar1 = new VScrollBar();
 
             vScrollBar1.Location = new System.Drawing.Point(321, 0);
@@ -1432,12 +1432,12 @@ namespace FilerStudio
             columnHeader5.Text = "更新日時";
             columnHeader5.Width = this._Form1SettingValue.Colum5Width;
             // The name column is made by FileFolderListView3 itself.
-            ffc22.Columns[0].Width = this._Form1SettingValue.Colum1Width;
+            fflv3.Columns[0].Width = this._Form1SettingValue.Colum1Width;
 
 
 
 
-            ffc22.Columns.AddRange(new ColumnHeader[] { columnHeader2, columnHeader3, columnHeader4, columnHeader5 });
+            fflv3.Columns.AddRange(new ColumnHeader[] { columnHeader2, columnHeader3, columnHeader4, columnHeader5 });
             splitContainer2.Dock = System.Windows.Forms.DockStyle.Fill;
             splitContainer2.Location = new Point(3, 3);
             splitContainer2.Name = "splitContainer2";
@@ -1445,15 +1445,13 @@ namespace FilerStudio
             splitContainer2.Panel1.Tag = tagTabPage;
             // The up-button icon is loaded from the application folder. A missing file makes
             // Bitmap throw and no tab is added.
-            Image tmpimage = new Bitmap(Path.Combine(Application.StartupPath, "PlainFolder3.ico"));
-
-            upper2.Image =tmpimage;
+            upButton.Image = new Bitmap(Path.Combine(Application.StartupPath, "PlainFolder3.ico"));
 
 
-            upper2.Location = new System.Drawing.Point(400, 0);
-            upper2.Name = "button";
-            upper2.Size = new System.Drawing.Size(32, 16);
-            upper2.Click += new System.EventHandler(button1_Click);
+            upButton.Location = new System.Drawing.Point(400, 0);
+            upButton.Name = "button";
+            upButton.Size = new System.Drawing.Size(32, 16);
+            upButton.Click += new System.EventHandler(button1_Click);
 
             textBox1.Name = "textBox1";
             textBox1.Size = new System.Drawing.Size(392, 19);
@@ -1464,41 +1462,41 @@ namespace FilerStudio
             // this call also snapshots the current tab.
             if (this.Form1SettingValue.ListViewFont != null)
             {
-                ffc22.Font = this.Form1SettingValue.ListViewFont;
+                fflv3.Font = this.Form1SettingValue.ListViewFont;
             }
 
-            ffc22.AllowDrop = true;
-            ffc22.DisplayExtensionsString = "";
-            ffc22.FilePathWithArchiveFunctionValue = null;
-            ffc22.FolderOrArchivePath = null;
-            ffc22.Location = new System.Drawing.Point(0, 22);
-            ffc22.Name = "fileFolderListView31";
-            ffc22.Size = new System.Drawing.Size(412, 101);
-            ffc22.SusieCenterControl = null;
-            ffc22.TabIndex = 0;
-            ffc22.UseCompatibleStateImageBehavior = false;
-            ffc22.View = System.Windows.Forms.View.Details;
-            ffc22.VisibleFolder = true;
-            ffc22.DoubleClick += new EventHandler(fileFolderListView31_DoubleClick);
-            ffc22.KeyDown += new System.Windows.Forms.KeyEventHandler(this.fileFolderListView31_KeyDown);
-            ffc22.afterInsert += new EventHandler(this.AfterInsert);
-            ffc22.afterItemUpdate += new EventHandler(this.AfterItemUpdate);
-            ffc22.UpDatedListView += new EventHandler(this.UpDatedListView);
-            ffc22.ColumnClick += new ColumnClickEventHandler(this.ColumnClick);
-            ffc22.LabelEdit = true;
+            fflv3.AllowDrop = true;
+            fflv3.DisplayExtensionsString = "";
+            fflv3.FilePathWithArchiveFunctionValue = null;
+            fflv3.FolderOrArchivePath = null;
+            fflv3.Location = new System.Drawing.Point(0, 22);
+            fflv3.Name = "fileFolderListView31";
+            fflv3.Size = new System.Drawing.Size(412, 101);
+            fflv3.SusieCenterControl = null;
+            fflv3.TabIndex = 0;
+            fflv3.UseCompatibleStateImageBehavior = false;
+            fflv3.View = System.Windows.Forms.View.Details;
+            fflv3.VisibleFolder = true;
+            fflv3.DoubleClick += new EventHandler(fileFolderListView31_DoubleClick);
+            fflv3.KeyDown += new System.Windows.Forms.KeyEventHandler(this.fileFolderListView31_KeyDown);
+            fflv3.afterInsert += new EventHandler(this.AfterInsert);
+            fflv3.afterItemUpdate += new EventHandler(this.AfterItemUpdate);
+            fflv3.UpDatedListView += new EventHandler(this.UpDatedListView);
+            fflv3.ColumnClick += new ColumnClickEventHandler(this.ColumnClick);
+            fflv3.LabelEdit = true;
 
-            ffc22.BeforeLabelEdit += new LabelEditEventHandler(this.BeforLabelEdit);
-            ffc22.AfterLabelEdit += new LabelEditEventHandler(this.AfterLabelEdit);
+            fflv3.BeforeLabelEdit += new LabelEditEventHandler(this.BeforLabelEdit);
+            fflv3.AfterLabelEdit += new LabelEditEventHandler(this.AfterLabelEdit);
 
-            ffc22.ForeColor = this.Form1SettingValue.ForeColor;
-            ffc22.BackColor = this.Form1SettingValue.BackColor;
+            fflv3.ForeColor = this.Form1SettingValue.ForeColor;
+            fflv3.BackColor = this.Form1SettingValue.BackColor;
 
-            ffc22.SelectedIndexChanged += new EventHandler(this.ItemSelectChanged);
-            ffc22.HideSelection = false;
+            fflv3.SelectedIndexChanged += new EventHandler(this.ItemSelectChanged);
+            fflv3.HideSelection = false;
 
-            splitContainer2.Panel1.Controls.Add(upper2);
+            splitContainer2.Panel1.Controls.Add(upButton);
             splitContainer2.Panel1.Controls.Add(textBox1);
-            splitContainer2.Panel1.Controls.Add(ffc22);
+            splitContainer2.Panel1.Controls.Add(fflv3);
 
             splitContainer2.Size = new Size(0, 0);
             splitContainer2.TabIndex = 0;
@@ -1518,9 +1516,9 @@ namespace FilerStudio
             #endregion
 
             tagTabPage.Timer = timer;
-            tagTabPage.Button = upper2;
+            tagTabPage.Button = upButton;
             tagTabPage.TextBox = textBox1;
-            tagTabPage.Fflv3 = ffc22;
+            tagTabPage.Fflv3 = fflv3;
             tagTabPage.Panel1 = splitContainer2.Panel1;
             tagTabPage.Panel2 = splitContainer2.Panel2;
             tagTabPage.VScrollBar1 = vScrollBar1;
@@ -1705,7 +1703,7 @@ namespace FilerStudio
 
             FilePathWithArchiveFunction fPWAF = ttp.Fflv3.SelectedItems[0].Tag as FilePathWithArchiveFunction;
             string str = fPWAF.Path;
-            string folam = Path.GetDirectoryName(str);
+            string folderPath = Path.GetDirectoryName(str);
             TTFACCFileType fileType = fPWAF.TTFACCFileType;
             // The root node "マイ ネットワーク" has RootFolderType, so it is matched by name.
             if (fileType == TTFACCFileType.FolderType || fileType == TTFACCFileType.NetworkType || (fileType == TTFACCFileType.RootFolderType && str == "マイ ネットワーク"))
@@ -1727,7 +1725,7 @@ namespace FilerStudio
                 // folder comes from FilePathControl and not System.IO.Path.
                 if (fPWAF.LibraryPath == null)
                 {
-                    tmpFPWAF.Path = folam;
+                    tmpFPWAF.Path = folderPath;
                 }
                 else
                 {
@@ -1743,7 +1741,7 @@ namespace FilerStudio
 
                 if (fPWAFs == null || fPWAFs.Count == 0) index = -1;
 
-                this.ShowFormImageView2(this, fPWAFs, this.imageControl, index, this.susieCenterControl);
+                this.ShowFormImageView(this, fPWAFs, this.imageControl, index, this.susieCenterControl);
                 return;
             }
             // Entries inside an archive cannot be started by the shell.
@@ -1752,21 +1750,21 @@ namespace FilerStudio
             {
                 // The working directory is set to the file's folder before starting it, and it
                 // stays changed afterwards.
-                Directory.SetCurrentDirectory(folam);
+                Directory.SetCurrentDirectory(folderPath);
                 System.Diagnostics.Process.Start(str);
             }
             catch (System.Exception)
             {
-                foreach (string str2 in SOLTATOR.Compress.LCTP.Extensions)
+                foreach (string extension in SOLTATOR.Compress.LCTP.Extensions)
                 {
-                    if (Path.GetExtension(str).ToLower() == "." + str2)
+                    if (Path.GetExtension(str).ToLower() == "." + extension)
                     {
                         bool directoryMakeFlag = this.Form1SettingValue.CompressSetting.DirectoryMakeFlag;
-                        SOLTATOR.Compress.ThawClass oj = new ThawClass();
-                        oj.FilePath = str;
-                        oj.DirectoryMakeFlag = directoryMakeFlag;
-                        oj.Handle = this.Handle;
-                        Thread thread = new Thread(oj.Thaw);
+                        SOLTATOR.Compress.ThawClass thawClass = new ThawClass();
+                        thawClass.FilePath = str;
+                        thawClass.DirectoryMakeFlag = directoryMakeFlag;
+                        thawClass.Handle = this.Handle;
+                        Thread thread = new Thread(thawClass.Thaw);
                         thread.Start();
                         return;
                     }
@@ -1821,8 +1819,7 @@ namespace FilerStudio
                     this.Invalidate();
                     break;
                 case TTFACCFileType.FolderType:
-                    FilePathWithArchiveFunctions fPWAFs = new FilePathWithArchiveFunctions();
-                    fPWAFs = FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(fPWAF,this.susieCenterControl);
+                    FilePathWithArchiveFunctions fPWAFs = FilePathControl.GetFPWAFsFromFPWAFFolderWithFile(fPWAF,this.susieCenterControl);
                     fPWAFs = ImageCommonClass.GetFilePathWithArchiveFunctionsExtractFromExtension(fPWAFs, susieCenterControl.AllImportExtension);
                     if (fPWAFs == null || fPWAFs.Count == 0)
                     {
@@ -1918,8 +1915,6 @@ namespace FilerStudio
 
             if (this.Form1SettingValue.ListViewFont == null) this.Form1SettingValue.ListViewFont = this.Font;
 
-            TagTabPage tgp =this.GetActiveTagTabPage();
-
             this.AddFolderSizeCalcEvents();
 
             // Called once at load so the context menu already has content before the first right
@@ -1969,7 +1964,6 @@ namespace FilerStudio
         {
             SplitterPanel sp = sender as SplitterPanel;
             TagTabPage ttp = sp.Tag as TagTabPage;
-            int vSBaseValue = ttp.VScrollBar1.LargeChange;
 
             int pbWidth = this._Form1SettingValue.PictureBoxSize.Width;
             int pbHeight = this._Form1SettingValue.PictureBoxSize.Height;
@@ -2013,7 +2007,6 @@ namespace FilerStudio
             }
 
             int count = 0;
-            int pictureBoxCount = 0;
             for (int j = 0; j < pictureBoxHeightNumber; j++)
             {
                 for (int i = 0; i < pictureBoxWidthNumber; i++)
@@ -2033,14 +2026,13 @@ namespace FilerStudio
                     ttp.Panel2.Controls.Add(pictureBox);
                     PictureBoxTextBox pbtb = (PictureBoxTextBox)ttp.PictureBoxTextBoxs[count++];
                     pbtb.PictureBox = pictureBox;
-                    pictureBoxCount++;
                 }
             }
 
 
             // Number of image rows beyond what the grid shows. Example: 30 images in a 4 x 3 grid
             // gives ceil((30 - 12) / 4) = 5 extra rows. A negative result means everything fits.
-            int labelNumber = (int)Math.Ceiling((ttp.FilePathWithArchiveFunctions.Count - pictureBoxWidthNumber * pictureBoxHeightNumber) / (double)pictureBoxWidthNumber);
+            int extraRowNumber = (int)Math.Ceiling((ttp.FilePathWithArchiveFunctions.Count - pictureBoxWidthNumber * pictureBoxHeightNumber) / (double)pictureBoxWidthNumber);
             int counter = 0;
             for (int j = 0; j < pictureBoxHeightNumber; j++)
             {
@@ -2066,13 +2058,13 @@ namespace FilerStudio
             // flag is cleared when thumbnail loading finishes or PictureBoxsSet has nothing to
             // load.
             this.vScrollBar1ValueChangeCancelFlag = true;
-            if (labelNumber > 0)
+            if (extraRowNumber > 0)
             {
                 // A scroll bar can only reach Maximum - LargeChange + 1. With LargeChange equal to
                 // the row count, Maximum = extra rows + rows - 1 lets Value reach exactly the
                 // extra rows. Example: 5 + 3 - 1 = 7, and 7 - 3 + 1 = 5.
-                labelNumber = labelNumber + this.pictureBoxHeightNumber - 1;
-                ttp.VScrollBar1.Maximum = labelNumber;
+                extraRowNumber = extraRowNumber + this.pictureBoxHeightNumber - 1;
+                ttp.VScrollBar1.Maximum = extraRowNumber;
             }
             else
             {
@@ -2137,7 +2129,7 @@ namespace FilerStudio
                 gimta.ImageRatioFlag = this._Form1SettingValue.ImageRatioFlag;
                 // The scroll position the request was made for, so EndThread can tell whether the
                 // user scrolled while it was loading.
-                gimta.TAG = (object)tagTabPage.VScrollBar1.Value;
+                gimta.TAG = tagTabPage.VScrollBar1.Value;
                 gimta.Owner = this;
                 this.GetPictureThreadNum++;
                 this.imageControl.SetImagesFromMultThreads(gimta);
@@ -2208,9 +2200,9 @@ namespace FilerStudio
                         pb.TextBox.Text = "";
                         continue;
                     }
-                    FilePathWithArchiveFunction archiveFilePathFunction = ttp.FilePathWithArchiveFunctions[pictureCounter];
+                    FilePathWithArchiveFunction fPWAF = ttp.FilePathWithArchiveFunctions[pictureCounter];
 
-                    pb.FPWAF = archiveFilePathFunction;
+                    pb.FPWAF = fPWAF;
 
                     if (this.threadImages != null && this.threadImages.Length > pictureBoxCounter && this.threadImages[pictureBoxCounter] != null)
                     {
@@ -2232,7 +2224,7 @@ namespace FilerStudio
                     // Added for every filled cell once per load; PictureBoxsSet removes it before
                     // the next load, so each cell holds one handler.
                     pb.PictureBox.DoubleClick += new EventHandler(this.pictureBox1_DoubleClick);
-                    pb.TextBox.Text = Path.GetFileName(archiveFilePathFunction.Path);
+                    pb.TextBox.Text = Path.GetFileName(fPWAF.Path);
                     // The picture's Tag links back to its cell; click, paint and double-click
                     // handlers rely on it. Empty cells keep any Tag from an earlier load.
                     pb.PictureBox.Tag =pb;
@@ -2356,12 +2348,12 @@ namespace FilerStudio
                 return;
             }
 
-            Rectangle strptb = new Rectangle();
+            Rectangle srcRect = new Rectangle();
             Point[] poins = new Point[3];
-            strptb.Width = image.Width;
-            strptb.Height = image.Height;
-            strptb.X = 0;
-            strptb.Y = 0;
+            srcRect.Width = image.Width;
+            srcRect.Height = image.Height;
+            srcRect.X = 0;
+            srcRect.Y = 0;
 
             if (this._Form1SettingValue.ImageRatioFlag)
             {
@@ -2401,7 +2393,7 @@ namespace FilerStudio
         
 
             g.FillRectangle(System.Drawing.Brushes.Black, 0, 0, pictureBox.Width, pictureBox.Height);
-            g.DrawImage(image, poins, strptb, GraphicsUnit.Pixel);
+            g.DrawImage(image, poins, srcRect, GraphicsUnit.Pixel);
 
         }
 
@@ -2414,7 +2406,7 @@ namespace FilerStudio
             // Converts the cell position to an index in the tab's whole image list, so the viewer
             // opens on the clicked image.
             this.imageIndex = ((PictureBoxTextBox)pb.Tag).Index + tagTabPage.VScrollBar1.Value * this.pictureBoxWidthNumber;
-            this.ShowFormImageView2(this, tagTabPage.FilePathWithArchiveFunctions, this.imageControl, this.imageIndex, this.susieCenterControl);
+            this.ShowFormImageView(this, tagTabPage.FilePathWithArchiveFunctions, this.imageControl, this.imageIndex, this.susieCenterControl);
         }
 
         /// <summary>
@@ -2545,8 +2537,7 @@ namespace FilerStudio
             {
                 ffc3.Items[0].Focused = true;
             }
-            ListViewSort sorter = this._Form1SettingValue.ListViewSort;
-            ffc3.ListViewItemSorter = sorter;
+            ffc3.ListViewItemSorter = this._Form1SettingValue.ListViewSort;
             ffc3.ListViewItemSorter = null;
 
 
@@ -2556,7 +2547,7 @@ namespace FilerStudio
         /// Opens a viewer window, non-modal. The index is set after Show; -1 is passed when there
         /// are no images.
         /// </summary>
-        public void ShowFormImageView2(Form mdiParentForm, FilePathWithArchiveFunctions filePathWithArchiveFunctions, ImageControl imageControl, int imageIndex, SusieCenterControl susieCenterControl)
+        public void ShowFormImageView(Form mdiParentForm, FilePathWithArchiveFunctions filePathWithArchiveFunctions, ImageControl imageControl, int imageIndex, SusieCenterControl susieCenterControl)
         {
             FormImageView formImageView = new FormImageView();
             formImageView.SusieCenterControl = susieCenterControl;
@@ -2705,7 +2696,7 @@ namespace FilerStudio
         private ArrayList GetFolderPathsFromListView()
         {
             ArrayList paths = new ArrayList();
-            TagTabPage ttp = (TagTabPage)this.GetActiveTagTabPage();
+            TagTabPage ttp = this.GetActiveTagTabPage();
             if (ttp == null) return paths;
             if (ttp.Fflv3.SelectedItems.Count == 0)
             {
@@ -2827,7 +2818,7 @@ namespace FilerStudio
             ToolStripMenuItem pasteToolStripMenuItem = new ToolStripMenuItem();
             ToolStripMenuItem moveCompressFileToolStripMeunItem = new ToolStripMenuItem();
             ToolStripMenuItem thawtoolStripMenuItem = new ToolStripMenuItem();
-            ToolStripMenuItem compression1toolStripMenuItem = new ToolStripMenuItem();
+            ToolStripMenuItem compressionToolStripMenuItem = new ToolStripMenuItem();
             ToolStripMenuItem makeItemMenu = new ToolStripMenuItem();
             ToolStripMenuItem makeFile = new ToolStripMenuItem();
             ToolStripMenuItem makeFolder = new ToolStripMenuItem();
@@ -2894,18 +2885,18 @@ namespace FilerStudio
 
             if (fPWAF.LibraryPath != null)
             {
-                compression1toolStripMenuItem.Enabled = false;
+                compressionToolStripMenuItem.Enabled = false;
             }
             if (tagTabPage.Fflv3.SelectedItems.Count == 0)
             {
-                compression1toolStripMenuItem.Enabled = false;
+                compressionToolStripMenuItem.Enabled = false;
             }
             if (fPWAF.TTFACCFileType != TTFACCFileType.FolderType)
             {
-                compression1toolStripMenuItem.Enabled = false;
+                compressionToolStripMenuItem.Enabled = false;
             }
-            compression1toolStripMenuItem.Click += new EventHandler(this.Compression1);
-            compression1toolStripMenuItem.Text = "圧縮";
+            compressionToolStripMenuItem.Click += new EventHandler(this.CompressionMenu);
+            compressionToolStripMenuItem.Text = "圧縮";
 
             if (fPWAF.LibraryPath != null)
             {
@@ -2974,7 +2965,7 @@ namespace FilerStudio
 
             this.contextMenuStrip1.Items.Add(toolStripSeparatorTop);
 
-            this.contextMenuStrip1.Items.Add(compression1toolStripMenuItem);
+            this.contextMenuStrip1.Items.Add(compressionToolStripMenuItem);
             this.contextMenuStrip1.Items.Add(thawtoolStripMenuItem);
             this.contextMenuStrip1.Items.Add(toolStripSeparator3);
             this.contextMenuStrip1.Items.Add(moveCompressFileToolStripMeunItem);
@@ -3017,9 +3008,8 @@ namespace FilerStudio
 
         private FilePathWithArchiveFunctions GetSelectFPWAFs()
         {
-            TagTabPage ttp = (TagTabPage)this.GetActiveTagTabPage();
-            FileFolderListView3 ffc3 = ttp.Fflv3;
-            return this.GetSelectFPWAFs(ffc3);
+            TagTabPage ttp = this.GetActiveTagTabPage();
+            return this.GetSelectFPWAFs(ttp.Fflv3);
         }
 
         private FilePathWithArchiveFunctions GetSelectFPWAFs(FileFolderListView3 fflv3)
@@ -3050,7 +3040,7 @@ namespace FilerStudio
             }
 
             if (fPWAFs == null || fPWAFs.Count == 0) selectImageIndex = -1;
-            this.ShowFormImageView2(this, fPWAFs, this.imageControl, selectImageIndex, this.susieCenterControl);
+            this.ShowFormImageView(this, fPWAFs, this.imageControl, selectImageIndex, this.susieCenterControl);
         }
 
         /// <summary>
@@ -3071,8 +3061,6 @@ namespace FilerStudio
             }
             else
             {
-                int nowOpenedFileCount = fPWAFs.Length;
-
                 fPWAFs = FilePathControl.GetFWAFFsFromFWAFFsWithFolderArchive(fPWAFs, this.susieCenterControl, false);
             }
             fPWAFs = ImageCommonClass.GetFilePathWithArchiveFunctionsExtractFromExtension(fPWAFs, susieCenterControl.AllImportExtension);
@@ -3107,25 +3095,25 @@ namespace FilerStudio
         /// </summary>
         private void MakeFileFolder(TTFACCFileType fileType)
         {
-            FormMakeFile fmf2 = new FormMakeFile();
-            TagTabPage tgp = (TagTabPage)this.GetActiveTagTabPage();
+            FormMakeFile formMakeFile = new FormMakeFile();
+            TagTabPage tgp = this.GetActiveTagTabPage();
             if (tgp == null) return;
             string path = tgp.Fflv3.FilePathWithArchiveFunctionValue.Path;
             if (fileType == TTFACCFileType.ArchiveType)
             {
-                fmf2.Name = "ファイル名、入力";
+                formMakeFile.Name = "ファイル名、入力";
             }
             else
             {
-                fmf2.Name = "フォルダ名、入力";
+                formMakeFile.Name = "フォルダ名、入力";
             }
             // A trailing separator is ensured so the name can be appended directly.
             if (path[path.Length - 1] != '\\') path += '\\';
             while (true)
             {
-                fmf2.ShowDialog();
-                if (fmf2.DialogResult == DialogResult.Cancel) return;
-                string name = fmf2.NameValue;
+                formMakeFile.ShowDialog();
+                if (formMakeFile.DialogResult == DialogResult.Cancel) return;
+                string name = formMakeFile.NameValue;
                 if (fileType == TTFACCFileType.ArchiveType)
                 {
                     if (File.Exists(path + name) || Directory.Exists(path + name))
@@ -3152,7 +3140,7 @@ namespace FilerStudio
         /// </summary>
         private string[] GetSelectPaths()
         {
-            TagTabPage tgp=(TagTabPage)this.GetActiveTagTabPage();
+            TagTabPage tgp=this.GetActiveTagTabPage();
             FileFolderListView3 fflv3 = tgp.Fflv3;
             string[] paths = new string[fflv3.SelectedItems.Count];
             if (tgp == null) return null;
@@ -3168,9 +3156,7 @@ namespace FilerStudio
         private void menuItem12_Click(object sender, EventArgs e)
         {
             string[] paths = this.GetSelectPaths();
-            // 2 and 1 are the mode values passed to StaticFunctions.FileCopyCut by cut and copy
-            // here.
-            StaticFunctions.FileCopyCut(2, paths);
+            StaticFunctions.FileCopyCut((int)DragDropEffects.Move, paths);
         }
 
         /// <summary>
@@ -3202,14 +3188,14 @@ namespace FilerStudio
                 {
                     paths[i++] = fPWAF.Path;
                 }
-                StaticFunctions.FileCopyCut(1, paths);
+                StaticFunctions.FileCopyCut((int)DragDropEffects.Copy, paths);
                 return;
             }
 
             DataObject data = new DataObject();
             data.SetData(typeof(FilePathWithArchiveFunctions), fPWAFs);
             MemoryStream mem = new MemoryStream();
-            mem.Write(BitConverter.GetBytes(1), 0, 4);
+            mem.Write(BitConverter.GetBytes((int)DragDropEffects.Copy), 0, 4);
             data.SetData("Preferred DropEffect", mem);
             Clipboard.SetDataObject(data);
         }
@@ -3285,8 +3271,7 @@ namespace FilerStudio
         /// </summary>
         private ToolStripMenuItem GetSendItem()
         {
-            string targetFolder = String.Empty;
-            targetFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.SendTo);
+            string targetFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.SendTo);
             // Mono answers "" for SendTo: use the folder where Windows keeps it.
             System.IO.DirectoryInfo direc = new System.IO.DirectoryInfo(targetFolder == "" ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft", "Windows", "SendTo") : targetFolder);
             ToolStripMenuItem sendMenu=new ToolStripMenuItem();
@@ -3336,13 +3321,13 @@ namespace FilerStudio
             return sendMenu;
         }
 
-        private void Compression1(object sender, EventArgs e)
+        private void CompressionMenu(object sender, EventArgs e)
         {
-            this.Compression2();
+            this.CompressSelectedItems();
         }
-        private void Compression2()
+        private void CompressSelectedItems()
         {
-            TagTabPage tgp = (TagTabPage)this.GetActiveTagTabPage();
+            TagTabPage tgp = this.GetActiveTagTabPage();
             if (tgp == null) return;
             string[] filePaths = new string[tgp.Fflv3.SelectedItems.Count];
             for (int i = 0; i < tgp.Fflv3.SelectedItems.Count; i++)
@@ -3354,13 +3339,13 @@ namespace FilerStudio
             // folder. Mono builds the context menu before the click clears the selection, so 圧縮
             // can come here with nothing selected: nothing is compressed then.
             if (filePaths.Length == 0) return;
-            this.Compression3(this.Handle, filePaths, this.Form1SettingValue.CompressSetting, tgp.Fflv3.FilePathWithArchiveFunctionValue.Path, Path.GetFileNameWithoutExtension(filePaths[0]));
+            this.CompressFiles(this.Handle, filePaths, this.Form1SettingValue.CompressSetting, tgp.Fflv3.FilePathWithArchiveFunctionValue.Path, Path.GetFileNameWithoutExtension(filePaths[0]));
         }
 
-        public void Compression3(IntPtr handle, string[] filePaths, CompressSetting compressSetting, string currentDirectoryPath, string makeFileName)
+        public void CompressFiles(IntPtr handle, string[] filePaths, CompressSetting compressSetting, string currentDirectoryPath, string makeFileName)
         {
             string response_flpath;
-            string filepathtmp = String.Empty;
+            string archiveBasePath = String.Empty;
             string call_command;
             StringBuilder sb = new StringBuilder(512);
 
@@ -3368,9 +3353,9 @@ namespace FilerStudio
 
 
             response_flpath = Path.GetDirectoryName(Application.ExecutablePath) + "\\response.lst";
-            System.IO.Stream sw = File.Open(response_flpath, FileMode.Create);
+            System.IO.Stream responseStream = File.Open(response_flpath, FileMode.Create);
             // The list is written in Shift_JIS for the archiver libraries.
-            StreamWriter sw2 = new StreamWriter(sw, Encoding.GetEncoding("shift_jis"));
+            StreamWriter responseWriter = new StreamWriter(responseStream, Encoding.GetEncoding("shift_jis"));
             string subfilepath;
             foreach (string path in filePaths)
             {
@@ -3388,27 +3373,27 @@ namespace FilerStudio
                 {
                     subfilepath = SOLTATOR.CommonClass.StaticFunctions.GetZipStringConv(subfilepath);
                 }
-                sw2.WriteLine("\"" + subfilepath + "\"");
+                responseWriter.WriteLine("\"" + subfilepath + "\"");
 
             }
 
-            sw2.Close();
-            sw.Close();
+            responseWriter.Close();
+            responseStream.Close();
 
             if (currentDirectoryPath[currentDirectoryPath.Length - 1] == '\\')
             {
-                filepathtmp = currentDirectoryPath + makeFileName;
+                archiveBasePath = currentDirectoryPath + makeFileName;
             }
             else
             {
-                filepathtmp = currentDirectoryPath + "\\" + makeFileName;
+                archiveBasePath = currentDirectoryPath + "\\" + makeFileName;
             }
 
 
             switch (compressSetting.CompressionTypeValue)
             {
                 case (CompressSetting.CompressionType.ZIP):
-                    call_command = @"-r -S -" + compressSetting.ZipCompressSettingValue.ZipCompressionRate.ToString() + @" """ + filepathtmp + @""" ""@" + response_flpath + @"""";
+                    call_command = @"-r -S -" + compressSetting.ZipCompressSettingValue.ZipCompressionRate.ToString() + @" """ + archiveBasePath + @""" ""@" + response_flpath + @"""";
                     int returnIntZip = LCTP.ZIP.Zip(handle, call_command, sb, 512);
                     if (returnIntZip != 0)
                     {
@@ -3420,10 +3405,10 @@ namespace FilerStudio
                     {
                         // Turns the finished zip into a self-extracting file, asking first if that
                         // .exe already exists.
-                        call_command = @"--sfx """ + filepathtmp + @".zip""";
-                        if (File.Exists(filepathtmp + ".exe"))
+                        call_command = @"--sfx """ + archiveBasePath + @".zip""";
+                        if (File.Exists(archiveBasePath + ".exe"))
                         {
-                            if (MessageBox.Show("すでに" + filepathtmp + ".exe が存在します 置き換えますか？", "",
+                            if (MessageBox.Show("すでに" + archiveBasePath + ".exe が存在します 置き換えますか？", "",
                                     MessageBoxButtons.YesNo) == DialogResult.Yes)
                             {
                                 LCTP.ZIP.Zip(handle, call_command, sb, 512);
@@ -3436,7 +3421,7 @@ namespace FilerStudio
                     }
                     break;
                 case (CompressSetting.CompressionType.LZH):
-                    call_command = @"a -d1 """ + filepathtmp + @""" ""@" + response_flpath + @"""";
+                    call_command = @"a -d1 """ + archiveBasePath + @""" ""@" + response_flpath + @"""";
                     int returnIntLZH = LCTP.LHA.Unlha(handle, call_command, sb, 512);
                     if (returnIntLZH != 0)
                     {
@@ -3444,7 +3429,7 @@ namespace FilerStudio
                     }
                     if (compressSetting.LhaCompressSettingValue.LhaSelfThawFlag)
                     {
-                        call_command = @"s -gw """ + filepathtmp + @".lzh""";
+                        call_command = @"s -gw """ + archiveBasePath + @".lzh""";
                         // The .lzh, the only archive made so far, is kept when this step fails.
                         if (LCTP.LHA.Unlha(handle, call_command, sb, 512) != 0)
                         {
@@ -3452,13 +3437,13 @@ namespace FilerStudio
                         }
 
                         // The .lzh is removed after the self-extracting archive is made from it.
-                        System.IO.FileInfo fileInfo = new System.IO.FileInfo(filepathtmp + ".lzh");
+                        System.IO.FileInfo fileInfo = new System.IO.FileInfo(archiveBasePath + ".lzh");
                         fileInfo.Delete();
                     }
 
                     break;
                 case (CompressSetting.CompressionType.ZIP7):
-                    call_command = @"a -r -t7z """ + filepathtmp + @""" ""@" + response_flpath + @""" -m0=" + compressSetting.Zip7CompressSettingValue.Zip7CompressionTypeValue;
+                    call_command = @"a -r -t7z """ + archiveBasePath + @""" ""@" + response_flpath + @""" -m0=" + compressSetting.Zip7CompressSettingValue.Zip7CompressionTypeValue;
                     int returnInt7Zip = LCTP.Zip7.SevenZip(handle, call_command, sb, 512);
                     if (returnInt7Zip != 0)
                     {
@@ -3484,9 +3469,9 @@ namespace FilerStudio
             foreach (ListViewItem li in tagTabPage.Fflv3.SelectedItems)
             {
                 FilePathWithArchiveFunction fPWAF = li.Tag as FilePathWithArchiveFunction;
-                foreach (String se in SOLTATOR.Compress.LCTP.Extensions)
+                foreach (String extension in SOLTATOR.Compress.LCTP.Extensions)
                 {
-                    if (Path.GetExtension(fPWAF.Path).ToLower() == "." + se)
+                    if (Path.GetExtension(fPWAF.Path).ToLower() == "." + extension)
                     {
                         bool dirF = this.Form1SettingValue.CompressSetting.DirectoryMakeFlag;
                         SOLTATOR.Compress.ThawClass tc = new ThawClass();
@@ -3660,7 +3645,7 @@ namespace FilerStudio
 
         private void fileFolderListView31_KeyDown(object sender, KeyEventArgs e)
         {
-            FileFolderListView3 ffc22 = sender as FileFolderListView3;
+            FileFolderListView3 fflv3 = sender as FileFolderListView3;
             if (e.KeyCode == Keys.Back)
             {
                 this.UpFolder();
@@ -3669,9 +3654,9 @@ namespace FilerStudio
             {
                 this.Execute();
             }
-            if (e.KeyCode == Keys.F2&&ffc22.SelectedItems.Count>0)
+            if (e.KeyCode == Keys.F2&&fflv3.SelectedItems.Count>0)
             {
-                ffc22.SelectedItems[0].BeginEdit();
+                fflv3.SelectedItems[0].BeginEdit();
             }
         }
 
@@ -3755,13 +3740,12 @@ namespace FilerStudio
         {
             TagTabPage tagTabPage = this.GetActiveTagTabPage();
             Form1 f1 = new Form1();
-            FilePathWithArchiveFunction tmpFPT = new FilePathWithArchiveFunction();
             f1.SusieCenterControl = this.SusieCenterControl;
             f1.ImageControl = this.imageControl;
             f1.ImageControl.SusieCenterControl = this.SusieCenterControl;
             f1.GraphicFilters = this.graphicFilters;
             f1.AddTabPage();
-            tmpFPT = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Clone() as FilePathWithArchiveFunction;
+            FilePathWithArchiveFunction tmpFPT = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Clone() as FilePathWithArchiveFunction;
         
             f1.SetPathAndImage(tmpFPT);
             f1.favorite = this.favorite;
@@ -3807,11 +3791,11 @@ namespace FilerStudio
         /// </summary>
         private void toolStripMenuItem8_Click(object sender, EventArgs e)
         {
-            IDataObject tgo = Clipboard.GetDataObject();
+            IDataObject dataObject = Clipboard.GetDataObject();
             // Mono gives null while the clipboard is empty: nothing to paste.
-            if (tgo == null) return;
+            if (dataObject == null) return;
             SHFileOperationFlag Flag = default(SHFileOperationFlag);
-            MemoryStream memo = (MemoryStream)tgo.GetData("Preferred DropEffect");
+            MemoryStream memo = (MemoryStream)dataObject.GetData("Preferred DropEffect");
             if (memo == null) return;
             // Mono hands the stream back at its end, which read as -1, a copy, for a cut.
             memo.Position = 0;
@@ -3832,10 +3816,10 @@ namespace FilerStudio
             if (tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.TTFACCFileType != TTFACCFileType.FolderType) return;
 
             string toFileDirectoryPath = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Path;
-            string[] copyFileDirectoryPaths = (string[])tgo.GetData(DataFormats.FileDrop);
+            string[] copyFileDirectoryPaths = (string[])dataObject.GetData(DataFormats.FileDrop);
             if (copyFileDirectoryPaths == null)
             {
-                FilePathWithArchiveFunctions fromfPWAFs = (FilePathWithArchiveFunctions)tgo.GetData(typeof(FilePathWithArchiveFunctions));
+                FilePathWithArchiveFunctions fromfPWAFs = (FilePathWithArchiveFunctions)dataObject.GetData(typeof(FilePathWithArchiveFunctions));
                 FilePathControl.FileCopyFromfPWAF(toFileDirectoryPath, fromfPWAFs, this.susieCenterControl, this.Handle);
                 return;
             }
@@ -3904,8 +3888,6 @@ namespace FilerStudio
 
             foreach (FilePathWithArchiveFunction fpwaf in this.favorite)
             {
-                FilePathWithArchiveFunction fpwaf2 = new FilePathWithArchiveFunction();
-                fpwaf2.Path = @"c:\";
                 fileFolderListView21.InsertListViewItemFromFilePathWithArchiveFunction(fpwaf);
             }
         }
@@ -3931,8 +3913,7 @@ namespace FilerStudio
         {
             this.dragKeyState = e.KeyState;
 
-            IDataObject iData = e.Data;
-            String[] formats = iData.GetFormats();
+            String[] formats = e.Data.GetFormats();
 
             if (!(e.Data.GetDataPresent(DataFormats.FileDrop))
                 && !(e.Data.GetDataPresent(typeof(FilePathWithArchiveFunctions)))
@@ -3995,8 +3976,7 @@ namespace FilerStudio
             {
 
                 Point p = this.fileFolderListView21.PointToClient(new Point(e.X, e.Y));
-                IDataObject iData = e.Data;
-                String[] data = (String[])iData.GetData(DataFormats.FileDrop);
+                String[] data = (String[])e.Data.GetData(DataFormats.FileDrop);
                 ListViewItem lvi = this.fileFolderListView21.GetItemAt(p.X, p.Y);
                 if (lvi == null)
                 {
@@ -4120,7 +4100,7 @@ namespace FilerStudio
 
             FilePathWithArchiveFunction fPWAF = this.fileFolderListView21.SelectedItems[0].Tag as FilePathWithArchiveFunction;
             string str = fPWAF.Path;
-            string folam = Path.GetDirectoryName(str);
+            string folderPath = Path.GetDirectoryName(str);
             TTFACCFileType fileType = fPWAF.TTFACCFileType;
             if (fileType == TTFACCFileType.FolderType || fileType == TTFACCFileType.NetworkType || (fileType == TTFACCFileType.RootFolderType && str == "マイ ネットワーク"))
             {
@@ -4145,7 +4125,7 @@ namespace FilerStudio
                 FilePathWithArchiveFunction tmpFPWAF = fPWAF.Clone() as FilePathWithArchiveFunction;
                 if (fPWAF.LibraryPath == null)
                 {
-                    tmpFPWAF.Path = folam;
+                    tmpFPWAF.Path = folderPath;
                 }
                 else
                 {
@@ -4159,21 +4139,21 @@ namespace FilerStudio
 
                 if (fPWAFs == null || fPWAFs.Count == 0) index = -1;
 
-                this.ShowFormImageView2(this, fPWAFs, this.imageControl, index, this.susieCenterControl);
+                this.ShowFormImageView(this, fPWAFs, this.imageControl, index, this.susieCenterControl);
                 return;
             }
             if (fPWAF.LibraryPath != null)
                 return;
             try
             {
-                Directory.SetCurrentDirectory(folam);
+                Directory.SetCurrentDirectory(folderPath);
                 System.Diagnostics.Process.Start(str);
             }
             catch (System.Exception)
             {
-                foreach (String str2 in LCTP.Extensions)
+                foreach (String extension in LCTP.Extensions)
                 {
-                    if (Path.GetExtension(str).ToLower() == "." + str2)
+                    if (Path.GetExtension(str).ToLower() == "." + extension)
                     {
                         bool dirF = this.Form1SettingValue.CompressSetting.DirectoryMakeFlag;
                         SOLTATOR.Compress.ThawClass tc = new ThawClass();
@@ -4213,8 +4193,7 @@ namespace FilerStudio
         /// </summary>
         private void fileFolderTreeView1_AfterSelect_1(object sender, TreeViewEventArgs e)
         {
-            TreeNode tn = e.Node;
-            FilePathWithArchiveFunction fPWAF = tn.Tag as FilePathWithArchiveFunction;
+            FilePathWithArchiveFunction fPWAF = e.Node.Tag as FilePathWithArchiveFunction;
             TabPage tp = this.AddTabPage();
             this.tabControl1.SelectedTab = tp;
             this.SetPathAndImage(fPWAF, tp.Tag as TagTabPage);
@@ -4283,13 +4262,12 @@ namespace FilerStudio
 
             TagTabPage tagTabPage = this.GetActiveTagTabPage();
             Form1 f1 = new Form1();
-            FilePathWithArchiveFunction tmpFPT = new FilePathWithArchiveFunction();
             f1.SusieCenterControl = this.SusieCenterControl;
             f1.ImageControl = this.imageControl;
             f1.ImageControl.SusieCenterControl = this.SusieCenterControl;
             f1.GraphicFilters = this.graphicFilters;
             f1.AddTabPage();
-            tmpFPT = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Clone() as FilePathWithArchiveFunction;
+            FilePathWithArchiveFunction tmpFPT = tagTabPage.Fflv3.FilePathWithArchiveFunctionValue.Clone() as FilePathWithArchiveFunction;
             f1.SetPathAndImage(tmpFPT);
             f1.favorite = this.favorite;
             f1.FilerStudioMenuItems = this.FilerStudioMenuItems;
@@ -4334,9 +4312,7 @@ namespace FilerStudio
         {
              
 
-            int intCommand;
-            intCommand = msg.Msg;
-            if (intCommand == WM_LBUTTONDOWN)
+            if (msg.Msg == WM_LBUTTONDOWN)
             {
                 return;
             }
